@@ -1,0 +1,7 @@
+namespace Data
+{
+	public class DirectionInfo
+	{
+		public int directionType;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Data
+{
+	public class LayerInfo
+	{
+		public int layerType;
+	}
+}

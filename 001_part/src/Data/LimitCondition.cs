@@ -1,0 +1,8 @@
+namespace Data
+{
+	public class LimitCondition
+	{
+		public int touchLimit;
+		public string key;
+	}
+}

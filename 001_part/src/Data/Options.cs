@@ -1,0 +1,7 @@
+namespace Data
+{
+	public class Options
+	{
+		public string key;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Data
+{
+	public class Tutorial
+	{
+		public string key;
+	}
+}
