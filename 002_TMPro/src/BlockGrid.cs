@@ -1475,7 +1475,7 @@ public class BlockGrid : MonoBehaviour
         {
             for (int j = 0; j < Coordinate.height; j++)
             {
-                if (IsExtantBlock(blocks[i, j]) && blocks[i, j].info.blockType == (int)BlockType.NORMAL && blocks[i, j].statusChange == StatusChange.NONE && layers[i, j] != null && layers[i, j].info.layerType != (int)LayerType.CAGE && layers[i, j].info.layerType != (int)LayerType.CAGETRAP && layers[i, j].info.layerType != (int)LayerType.TRAP_DUST)
+                if (IsExtantBlock(blocks[i, j]) && blocks[i, j].info.blockType == (int)BlockType.NORMAL && blocks[i, j].statusChange == BlockStatusChange.NONE && layers[i, j] != null && layers[i, j].info.layerType != (int)LayerType.CAGE && layers[i, j].info.layerType != (int)LayerType.CAGETRAP && layers[i, j].info.layerType != (int)LayerType.TRAP_DUST)
                 {
                     List<BlockHandler> findblocks = NormalMatch(blocks[i, j]);
                     
@@ -1501,7 +1501,7 @@ public class BlockGrid : MonoBehaviour
                         findblocks[k].SetState(itemState);
                     }
                 }
-                else if (IsExtantBlock(blocks[i, j]) && blocks[i, j].info.blockType == (int)BlockType.ITEM  && blocks[i, j].statusChange == StatusChange.NONE && layers[i, j] != null && layers[i, j].info.layerType != (int)LayerType.CAGE && layers[i, j].info.layerType != (int)LayerType.CAGETRAP && layers[i, j].info.layerType != (int)LayerType.TRAP_DUST)
+                else if (IsExtantBlock(blocks[i, j]) && blocks[i, j].info.blockType == (int)BlockType.ITEM  && blocks[i, j].statusChange == BlockStatusChange.NONE && layers[i, j] != null && layers[i, j].info.layerType != (int)LayerType.CAGE && layers[i, j].info.layerType != (int)LayerType.CAGETRAP && layers[i, j].info.layerType != (int)LayerType.TRAP_DUST)
                 {
                     List<BlockHandler> findblocks = GetItemCompose(blocks[i, j], false);
 
@@ -1518,7 +1518,7 @@ public class BlockGrid : MonoBehaviour
                         findblocks[k].SetState(itemState);
                     }
                 }
-                else if (IsExtantBlock(blocks[i, j]) && blocks[i, j].statusChange == StatusChange.NONE)
+                else if (IsExtantBlock(blocks[i, j]) && blocks[i, j].statusChange == BlockStatusChange.NONE)
                 {
                     blocks[i, j].SetState(BlockItem.NONE);
                 }

@@ -4,15 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Data;
 using PriveLio.Diagnostics;
-using FacebookLocal;
-using tk2dRuntime.TileMap;
-using tk2dRuntime;
-using HutongGames.PlayMaker;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;
-using Holoville.HOTween.Plugins.Core;
-using Holoville.HOTween.Core.Easing;
 
 /// <summary>
 /// View for one board cell's piece: keeps its sprite, the falling or rising motion and any mission

@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using PriveLio.Diagnostics;
 using Data;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using TMPro;
 using UnityEngine;
 

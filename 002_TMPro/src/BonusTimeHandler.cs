@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using PriveLio.Diagnostics;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;
 using Data;
 

@@ -67,8 +67,8 @@ public class EditCtrl : MonoBehaviour {
 
 
 					BlockInfo blockInfo = new BlockInfo ();
-					blockInfo.blockType = blockType.RandomInstance;
-					blockInfo.blockColor = blockColorType.Random;
+					blockInfo.blockType = (int)BlockType.NORMAL;
+					blockInfo.blockColor = (int)BlockColor.RANDOM;
 					blockInfo.detailType = blockDetailType.Normal;
 					blockInfo.blockLife = (int)blockLifeType.NoCrack;
 					grid.CreateBlock (this.gameObject, new Point(i, j), blockInfo, null, true);
@@ -109,7 +109,7 @@ public class EditCtrl : MonoBehaviour {
 				if (currentLevel.directionInfo [i * Coordinate.width + j] == null )
 				{
 					info = new DirectionInfo ();
-					info.directionType = DirectionType.None;
+					info.directionType = (int)DirectionType.None;
 				}
 				else
 				{
@@ -172,8 +172,8 @@ public class EditCtrl : MonoBehaviour {
 			if( grid.Blocks[gridPos.x, gridPos.y] == null )
 			{
 				BlockInfo info = new BlockInfo ();
-				info.blockType = blockType.RandomInstance;
-				info.blockColor = blockColorType.Random;
+				info.blockType = (int)BlockType.NORMAL;
+				info.blockColor = (int)BlockColor.RANDOM;
 				info.detailType = blockDetailType.Normal;
 				info.blockLife = (int)blockLifeType.NoCrack;
 				grid.CreateBlock(this.gameObject, gridPos, info , null,true);
@@ -183,12 +183,12 @@ public class EditCtrl : MonoBehaviour {
 		{
 						// A 2x2 spell is anchored at the clicked cell and covers it plus the cells
 						// to the right and below, up to (x+1, y+1).
-						if ((currentBlockInfo.blockType == blockType.SpellCore)
+						if ((currentBlockInfo.blockType == (int)BlockType.OBJECT)
 			    && (currentBlockInfo.detailType == blockDetailType.ElementSpell_2x2)) {
 								//2x2엔 스펠코어가 없어야한다.
 
 								if ((grid.Blocks [gridPos.x, gridPos.y] != null) 
-				    && (grid.Blocks [gridPos.x, gridPos.y].info.blockType == blockType.SpellCore)
+				    && (grid.Blocks [gridPos.x, gridPos.y].info.blockType == (int)BlockType.OBJECT)
 				    && (grid.Blocks [gridPos.x, gridPos.y].info.detailType == blockDetailType.ElementSpell_2x2_Break)) {
 										// Clicking on a cell that is already part of another 2x2
 										// spell is refused, so spells don't overlap on their

@@ -1,9 +1,5 @@
 using UnityEngine;
-using DataBuilder;
-using PriveLio.SocialManager;
-using PriveLio.Patch;
 using PriveLio.Diagnostics;
-using JsonFx.Json;
 using TMPro;
 
 public class LoadingHandler : MonoBehaviour

@@ -1,7 +1,6 @@
 using Data;
 using UnityEngine;
 
-using UnityEngine.UI;
 
 public class MagicpotLogic
 {

@@ -480,11 +480,11 @@ public class MatchPlaySceneHandler : MonoBehaviour,IGameScene,IHandlerBase
 
                 if (!isSkip)
                 {
-                    if (tutorials[0].touchType == TutorialTouchType.TOUCH && tutorials[0].tutorialType == TutorialType.POINT)
+                    if (tutorials[0].touchType == TouchType.TOUCH && tutorials[0].tutorialType == TutorialType.BLOCK)
                     {
                         puzzleCtrl.TutorialTouch(p);
                     }
-                    else if (tutorials[0].touchType == TutorialTouchType.TOUCH && tutorials[0].tutorialType == TutorialType.ITEM)
+                    else if (tutorials[0].touchType == TouchType.TOUCH && tutorials[0].tutorialType == TutorialType.ITEM)
                     {
                         // Item tutorials store an int index: 0 drill, 1 shuffle, 2 row, 3 col, 4
                         // pop.
@@ -509,11 +509,11 @@ public class MatchPlaySceneHandler : MonoBehaviour,IGameScene,IHandlerBase
                             OnClickItemPop();
                         }
                     }
-                    else if (tutorials[0].touchType == TutorialTouchType.TOUCH && tutorials[0].tutorialType == TutorialType.BLOCKTYPE)
+                    else if (tutorials[0].touchType == TouchType.TOUCH && tutorials[0].tutorialType == TutorialType.BLOCKTYPE)
                     {
                         puzzleCtrl.TutorialTouch(p);
                     }
-                    else if (tutorials[0].touchType == TutorialTouchType.TOUCH && tutorials[0].tutorialType == TutorialType.LAYERTYPE)
+                    else if (tutorials[0].touchType == TouchType.TOUCH && tutorials[0].tutorialType == TutorialType.LAYERTYPE)
                     {
                         puzzleCtrl.TutorialTouch(p);
                     }

@@ -6,10 +6,8 @@ using UnityEngine;
 using TMPro;
 
 using PriveLio;
-using PriveLio.Io;
 using PriveLio.Store;
 
-using Data.Tutorial;
 
 #pragma warning disable 618
 
@@ -563,7 +561,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
                 if (!isSkip)
                 {
                     // 명령 실행..
-                    if (tutorials[0].touchType == TouchType.TOUCH && tutorials[0].tutorialType == TutorialType.NORMAL)
+                    if (tutorials[0].touchType == TouchType.TOUCH && tutorials[0].tutorialType == TutorialType.BLOCK)
                     {
                         puzzleCtrl.TutorialTouch(point);
                     }
@@ -819,7 +817,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 		DWATTHelper.logEvent("Use_Item", "Continue", string.Format("Level_{0}", currentLevel.stage + 1));
         Director.Instance.BGMSetting();
 		
-		if(type == GameOver.ONLYMOVE)
+		if(type == GameOver.OutOfMoves)
         {
             puzzleCtrl.AddMove();
         }

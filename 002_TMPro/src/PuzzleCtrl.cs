@@ -617,7 +617,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                 {
                     yield return new WaitForSeconds(1f);
                     if (onPuzzleFail != null)
-                        onPuzzleFail(GameOver.TOUCHLIMIT, isMissionClears);
+                        onPuzzleFail(GameOver.OutOfMoves, isMissionClears);
                 }
                 // 타임밤 체크
                 else if (grid.IsTimebombZero()) 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using PriveLio;
 using Data;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using TMPro;
 using UnityEngine;
 

@@ -16,5 +16,19 @@ namespace Data
 		public int magicpotType;
 		public int cobraType;
 		public string key;
+
+		LevelRecord _record;
+		string _recordText;
+
+		// The player's progress on this level, kept in PlayerPrefs under key.
+		public LevelRecord record
+		{
+			get { return RecordStore.Load(key, ref _record, ref _recordText); }
+		}
+
+		public void SaveContext()
+		{
+			RecordStore.Save(key, record, ref _recordText);
+		}
 	}
 }

@@ -1,0 +1,7 @@
+// Per-turn obstacle changes only touch blocks in ACTION.
+public enum BlockAction
+{
+    DEFAULT,
+    ACTION,
+    NONACTION
+}

@@ -1,0 +1,5 @@
+// detailType of a COMBINATION block that groups like a gem.
+public enum BlockFancyType
+{
+    NORMAL = 0
+}

@@ -1,0 +1,7 @@
+// Sinker exit arrow shown on a layer.
+public enum BlockSinkerDirection
+{
+    NONE,
+    UP,
+    DOWN
+}

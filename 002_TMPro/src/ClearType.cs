@@ -1,0 +1,7 @@
+// What the clear popup closes with.
+public enum ClearType
+{
+    Next,
+    Replay,
+    Close
+}

@@ -1,0 +1,6 @@
+// Slide direction of a popup.
+public enum DIRECTION
+{
+    UP,
+    DOWN
+}

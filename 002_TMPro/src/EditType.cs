@@ -1,0 +1,7 @@
+// What the level editor paints.
+public enum EditType
+{
+    LAYER,
+    BLOCK,
+    DIRECTION
+}

@@ -1,0 +1,7 @@
+// A block's running fall or rise.
+public enum MoveDirectionType
+{
+    NONE,
+    UP,
+    DOWN
+}

@@ -1,0 +1,6 @@
+// Answer of the rate question.
+public enum RateType
+{
+    REALLY,
+    NOTREALLY
+}

@@ -1,0 +1,8 @@
+// Result of a leaderboard save or load.
+public enum SYNC_MESSAGE
+{
+    SAVESUCCESS,
+    SAVEFAIL,
+    LOADSUCCESS,
+    LOADFAIL
+}

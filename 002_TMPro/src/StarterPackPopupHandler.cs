@@ -1,0 +1,47 @@
+using UnityEngine;
+
+// Starter pack offer: the store button opens the store; billing is unpaid, so it closes with false.
+public class StarterPackPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
+{
+    [SerializeField]
+    private Camera cam;
+
+    [SerializeField]
+    private GameObject curtain;
+
+    public void DoDataExchange()
+    {
+    }
+
+    public void OnEnterPopup(object param)
+    {
+        BMSoundHelper.Play("popup", false);
+    }
+
+    public void OnLeavePopup()
+    {
+    }
+
+    public void OnWillLeavePopup()
+    {
+        BMSoundHelper.Play("popdown", false);
+    }
+
+    private void OnClickStore()
+    {
+        BMSoundHelper.Play("button_click", false);
+        Scene.QueuePopup("StorePopup");
+        Scene.ClosePopup("StarterPackPopup", false);
+    }
+
+    private void OnClickClose()
+    {
+        BMSoundHelper.Play("button_click", false);
+        Scene.ClosePopup("StarterPackPopup", false);
+    }
+
+    private void OnEscape()
+    {
+        Scene.ClosePopup("StarterPackPopup", false);
+    }
+}

@@ -1,0 +1,6 @@
+// How a tutorial step is answered: a board touch or the next button.
+public enum TouchType
+{
+    TOUCH,
+    BUTTON
+}

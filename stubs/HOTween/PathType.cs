@@ -1,0 +1,9 @@
+// Stand-in for HOTween's Holoville.HOTween.PathType.
+namespace Holoville.HOTween
+{
+    public enum PathType
+    {
+        Linear,
+        Curved
+    }
+}

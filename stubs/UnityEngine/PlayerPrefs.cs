@@ -1,0 +1,50 @@
+// Stand-in for Unity's engine (UnityEngine.PlayerPrefs): typed keys kept in a JSON file at Engine's prefs path, written on each set and on Save.
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+    public static class PlayerPrefs
+    {
+        // Each value is stored with its type letter first: "i:3", "f:0.5", "s:text".
+        static Dictionary<string, string> values = new Dictionary<string, string>();
+
+        internal static void Load()
+        {
+            string path = Engine.prefsPath;
+            values = path != null && File.Exists(path)
+                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path))
+                : new Dictionary<string, string>();
+        }
+
+        public static void Save()
+        {
+            if (Engine.prefsPath != null) File.WriteAllText(Engine.prefsPath, JsonSerializer.Serialize(values));
+        }
+
+        static string Get(string key, char type)
+        {
+            return values.TryGetValue(key, out string v) && v[0] == type ? v.Substring(2) : null;
+        }
+        static void Set(string key, char type, string value)
+        {
+            values[key] = type + ":" + value;
+            Save();
+        }
+
+        public static int GetInt(string key) { return GetInt(key, 0); }
+        public static int GetInt(string key, int defaultValue) { string v = Get(key, 'i'); return v == null ? defaultValue : int.Parse(v, CultureInfo.InvariantCulture); }
+        public static float GetFloat(string key) { return GetFloat(key, 0f); }
+        public static float GetFloat(string key, float defaultValue) { string v = Get(key, 'f'); return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture); }
+        public static string GetString(string key) { return GetString(key, ""); }
+        public static string GetString(string key, string defaultValue) { return Get(key, 's') ?? defaultValue; }
+        public static void SetInt(string key, int value) { Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
+        public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
+        public static void SetString(string key, string value) { Set(key, 's', value); }
+        public static bool HasKey(string key) { return values.ContainsKey(key); }
+        public static void DeleteKey(string key) { values.Remove(key); Save(); }
+        public static void DeleteAll() { values.Clear(); Save(); }
+    }
+}
