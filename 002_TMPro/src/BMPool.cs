@@ -33,11 +33,12 @@ public static class BMPool
     {
         BMRecycler item = go.GetComponent<BMRecycler>();
         go.SetActive(false);
+        string name = item.poolName ?? go.name;
         Stack<GameObject> pool;
-        if (!pools.TryGetValue(item.poolName, out pool))
+        if (!pools.TryGetValue(name, out pool))
         {
             pool = new Stack<GameObject>();
-            pools[item.poolName] = pool;
+            pools[name] = pool;
         }
         pool.Push(go);
     }

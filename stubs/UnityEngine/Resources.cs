@@ -81,6 +81,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(name, true);
             Fill(go.AddComponent(type), new List<Component>(), 0);
+            Blank(go);
             return go;
         }
 
@@ -124,6 +125,13 @@ namespace UnityEngine
             Component made = child.AddComponent(concrete);
             if (depth < MaxDepth) Fill(made, ancestors, depth + 1);
             return made;
+        }
+
+        // Art is blank: each placeholder object and child draws nothing, through a renderer with empty bounds.
+        static void Blank(GameObject go)
+        {
+            if (go.GetComponent<Renderer>() == null) go.AddComponent<MeshRenderer>();
+            foreach (Transform child in go.transform) Blank(child.gameObject);
         }
     }
 }

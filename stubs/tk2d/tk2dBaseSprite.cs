@@ -1,6 +1,7 @@
 // Stand-in for 2D Toolkit's tk2dBaseSprite: a sprite that only holds its name, colour and scale.
 using UnityEngine;
 
+[RequireComponent(typeof(MeshRenderer))]
 public abstract class tk2dBaseSprite : MonoBehaviour
 {
     public string spriteName { get; set; }
