@@ -8,14 +8,15 @@ public class EditSceneHandler : MonoBehaviour, IGameScene
 {
     public EditCtrl editCtrl;
     public EditLevelConditions conditions;
-    public BlockGrid grid;
 
     static Root Root { get { return DataContainer<Root>.Data; } }
 
     // The conditions object belongs to this scene and goes with it, so its events are not unsubscribed.
     public void OnEnterScene(object param)
     {
-        editCtrl.grid = grid;
+        // The editor shows the board at unit cell size whatever PlayScene left.
+        Coordinate.sizeX = 1f;
+        Coordinate.sizeY = 1.04f;
         // EditCtrl paints with the brush set last; it starts with the plain cell layer.
         editCtrl.SetLayer(new LayerInfo { layerType = blockLayerType.NanShape });
         conditions.OnLevelLoad += Load;
@@ -78,6 +79,7 @@ public class EditSceneHandler : MonoBehaviour, IGameScene
     // Writes the board and the conditions into the level; cells are flat at x * width + y as the game reads them, an empty cell is a hole.
     void Apply(LevelData level)
     {
+        BlockGrid grid = editCtrl.grid;
         int cells = Coordinate.width * Coordinate.height;
         level.layerInfo = new LayerInfo[cells];
         level.blockInfo = new BlockInfo[cells];
