@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// Lists the achievements as QuestHandler widgets; a won reward is collected into the Wallet once.
+// Lists the achievements as QuestHandler widgets; a won reward is collected into the Wallet once; Social signs in and reports them.
 public class AchievementPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 {
     [SerializeField]
@@ -59,6 +59,12 @@ public class AchievementPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
         PriveLio.Wallet.Gain("jewelcoin", achievement.reward, null);
         PriveLio.Wallet.Save();
         DoDataExchange();
+    }
+
+    private void OnClickSocial()
+    {
+        BMSoundHelper.Play("button_click", false);
+        Social.localUser.Authenticate(success => JewelPopAchievement.SyncSocial(Social.ShowAchievementsUI));
     }
 
     private void OnClickClose()

@@ -1,6 +1,7 @@
 using UnityEngine;
+using Facebook.Unity;
 
-// Settings popup; it only closes.
+// Settings popup: saves progress to the cloud table of the signed-in Facebook user, or syncs it back.
 public class SettingPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 {
     [SerializeField]
@@ -25,6 +26,29 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
     public void OnWillLeavePopup()
     {
         BMSoundHelper.Play("popdown", false);
+    }
+
+    private void OnClickSave()
+    {
+        BMSoundHelper.Play("button_click", false);
+        SetUser();
+        PlaytomicLeaderboard.Instance.SaveInfo(message => Debug.Log("SettingPopup: " + message));
+    }
+
+    private void OnClickSync()
+    {
+        BMSoundHelper.Play("button_click", false);
+        SetUser();
+        PlaytomicLeaderboard.Instance.SyncInfo(message => Debug.Log("SettingPopup: " + message));
+    }
+
+    // The cloud table's player is the signed-in Facebook user.
+    private void SetUser()
+    {
+        if (AccessToken.CurrentAccessToken != null)
+        {
+            PlayerPrefs.SetString("DATASYNC_FB_USERID", AccessToken.CurrentAccessToken.UserId);
+        }
     }
 
     private void OnClickClose()
