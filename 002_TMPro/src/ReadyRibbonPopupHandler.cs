@@ -24,10 +24,6 @@ public class ReadyRibbonPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
     {
     }
 
-    public void OnWillLeavePopup()
-    {
-    }
-
     private IEnumerator CoClose()
     {
         yield return new WaitForSeconds(1.5f);

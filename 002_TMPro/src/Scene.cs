@@ -13,7 +13,6 @@ public static class Scene
     }
 
     static GameObject current;
-    static readonly List<string> history = new List<string>();
     static readonly List<Popup> open = new List<Popup>();
     static readonly Queue<Popup> queue = new Queue<Popup>();
     static SceneRunner runner;
@@ -40,15 +39,14 @@ public static class Scene
         current = (GameObject)Object.Instantiate(prefab);
         current.name = name;
         current.SetActive(true);
-        history.Add(name);
         Debug.Log("scene: " + name);
         current.GetComponent<IGameScene>().OnEnterScene(param);
         current.SendMessage("OnDidEnterScene", SendMessageOptions.DontRequireReceiver);
     }
 
+    // Scene keeps no back history: nothing goes back by it.
     public static void ClearHistory()
     {
-        history.Clear();
     }
 
     public static void ShowPopup(string name, object param = null, System.Action<object> callback = null)
@@ -178,7 +176,6 @@ public static class Scene
         if (runner == null)
         {
             current = null;
-            history.Clear();
             open.Clear();
             queue.Clear();
             GameObject go = new GameObject("SceneRunner");

@@ -29,10 +29,6 @@ public class TurnRibbonPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
     {
     }
 
-    public void OnWillLeavePopup()
-    {
-    }
-
     private IEnumerator CoClose()
     {
         yield return new WaitForSeconds(1f);

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5.68f;
         public float nearClipPlane = 0.3f;
 

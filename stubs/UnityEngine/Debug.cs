@@ -6,11 +6,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Engine.Print(message == null ? "Null" : message.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Engine.Print("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Engine.Print("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Engine.Print("Exception: " + exception); }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool keepOnLoad; // DontDestroyOnLoad
         bool active = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components) : this(name, false)
         {
             foreach (Type t in components) AddComponent(t);
@@ -49,8 +48,6 @@ namespace UnityEngine
             Engine.Refresh(this);
         }
 
-        public static GameObject Find(string name) { return Engine.Find(name); }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
@@ -82,8 +79,6 @@ namespace UnityEngine
             foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
         }
-        public T[] GetComponents<T>() { List<T> list = new List<T>(); Collect(list, false, false); return list.ToArray(); }
-        public T GetComponentInChildren<T>() { T[] all = GetComponentsInChildren<T>(); return all.Length > 0 ? all[0] : default(T); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { List<T> list = new List<T>(); Collect(list, includeInactive, true); return list.ToArray(); }
 
@@ -101,16 +96,6 @@ namespace UnityEngine
         {
             if (activeInHierarchy && !Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = false;
-            foreach (GameObject go in Engine.Tree(this, false)) any |= go.Deliver(methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
         bool Deliver(string methodName, object value)

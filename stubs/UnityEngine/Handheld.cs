@@ -4,6 +4,5 @@ namespace UnityEngine
     public static class Handheld
     {
         public static void StartActivityIndicator() { }
-        public static void StopActivityIndicator() { }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public Vector3[] vertices = new Vector3[0];
         public int[] triangles = new int[0];
-        public Vector2[] uv = new Vector2[0];
         public Bounds bounds;
 
         public void RecalculateNormals() { }
@@ -20,6 +19,5 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh mesh;
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 }

@@ -47,7 +47,6 @@ namespace UnityEngine
         {
             foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.routine == routine) c.Stop();
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.Stop();

@@ -22,6 +22,5 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = Color.white;
     }
 }

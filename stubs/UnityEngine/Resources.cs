@@ -48,8 +48,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
-
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
         static Type FindType(string name)

@@ -5,6 +5,5 @@ namespace UnityEngine
     {
         public static int width { get { return 640; } }
         public static int height { get { return 1136; } }
-        public static float dpi { get { return 326f; } }
     }
 }

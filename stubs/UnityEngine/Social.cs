@@ -26,7 +26,6 @@ namespace UnityEngine
             callback?.Invoke(true);
         }
         public static void ShowAchievementsUI() { Engine.Print("Social: achievements"); }
-        public static void ShowLeaderboardUI() { Engine.Print("Social: leaderboard"); }
 
         internal static void Reset()
         {
@@ -38,8 +37,6 @@ namespace UnityEngine
         sealed class LocalUser : ILocalUser
         {
             public bool authenticated { get; set; }
-            public string userName { get { return "Player"; } }
-            public string id { get { return "local"; } }
             public void Authenticate(Action<bool> callback)
             {
                 authenticated = true;
@@ -54,16 +51,14 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         bool authenticated { get; }
-        string userName { get; }
-        string id { get; }
         void Authenticate(Action<bool> callback);
     }
 }
 
 namespace UnityEngine.SocialPlatforms.GameCenter
 {
+    // Kept empty: the game's `using UnityEngine.SocialPlatforms.GameCenter;` needs the namespace.
     public static class GameCenterPlatform
     {
-        public static void ShowDefaultAchievementCompletionBanner(bool value) { }
     }
 }

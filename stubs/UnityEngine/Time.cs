@@ -8,7 +8,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get { return Frame * timeScale; } }
         public static float unscaledDeltaTime { get { return Frame; } }
-        public static float time { get { return (float)Engine.time; } }
         public static float realtimeSinceStartup { get { return (float)Engine.realtime; } }
         public static int frameCount { get { return Engine.frame; } }
     }
