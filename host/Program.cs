@@ -101,6 +101,7 @@ static class Program
         string text = new string(' ', depth * 2) + t.name + " " + t.position;
         tk2dBaseSprite sprite = t.GetComponent<tk2dBaseSprite>();
         if (sprite != null) text += " sprite=" + sprite.spriteName;
+        if (sprite != null && sprite.color != new Color(1f, 1f, 1f, 1f)) text += " color=" + sprite.color;
         TextMeshPro tmp = t.GetComponent<TextMeshPro>();
         if (tmp != null) text += " text=\"" + (tmp.text ?? "").Replace("\n", "\\n") + "\"";
         Console.WriteLine(text);

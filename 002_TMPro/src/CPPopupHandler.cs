@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The GemblastCP offer: the store button opens the store; billing is unpaid, so it closes with false.
+// The GemblastCP offer, another game's: taking it closes with true; the close button and Escape close with false.
 public class CPPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 {
     [SerializeField]
@@ -27,11 +27,10 @@ public class CPPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
         BMSoundHelper.Play("popdown", false);
     }
 
-    private void OnClickStore()
+    private void OnClickOK()
     {
         BMSoundHelper.Play("button_click", false);
-        Scene.QueuePopup("StorePopup");
-        Scene.ClosePopup("CPPopup", false);
+        Scene.ClosePopup("CPPopup", true);
     }
 
     private void OnClickClose()

@@ -14,8 +14,9 @@ namespace UnityEngine
         internal static void Load()
         {
             string path = Engine.prefsPath;
-            values = path != null && File.Exists(path)
-                ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path))
+            string text = path != null && File.Exists(path) ? File.ReadAllText(path) : "";
+            values = text.Trim().Length > 0
+                ? JsonSerializer.Deserialize<Dictionary<string, string>>(text)
                 : new Dictionary<string, string>();
         }
 

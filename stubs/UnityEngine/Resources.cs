@@ -116,6 +116,7 @@ namespace UnityEngine
             }
             GameObject child = new GameObject(name);
             child.transform.SetParent(holder.transform, false);
+            if (name == "curtain") child.activeSelf = false; // a prefab's curtain is hidden until raised
             if (type == typeof(GameObject)) return child;
             if (type == typeof(Transform)) return child.transform;
             Type concrete = type.IsAbstract ? type.Assembly.GetTypes().FirstOrDefault(x => type.IsAssignableFrom(x) && !x.IsAbstract) : type;
