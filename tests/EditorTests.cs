@@ -74,6 +74,34 @@ public class EditorTests
         }
     }
 
+    [Fact]
+    public void ALevelSavedWithNoMissionReadsBackAndPlays()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "editor-" + Guid.NewGuid().ToString("N"), "Resources");
+        Directory.CreateDirectory(dir);
+        foreach (string file in Directory.GetFiles(GameResources())) File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+        try
+        {
+            StartOn(dir);
+            OpenEditor();
+            GameRun.Send("EditScene/conditions", "New", 6);
+            GameRun.Send("EditScene/conditions", "SaveLevel", 6);
+
+            StartOn(dir);
+            Root root = DataContainer<Root>.Data;
+            Assert.Empty(root.levelData[6].missionInfo);
+            root.currentLevel = root.levelData[6];
+            Scene.ChangeTo("PlayScene", new bool[3]);
+            Engine.Run(3f);
+            Assert.Equal(root.levelData[6].touchLimit.ToString(), GameRun.Find("PlayScene/remainCount").GetComponent<TMPro.TextMeshPro>().text);
+        }
+        finally
+        {
+            ForgetData();
+            Directory.Delete(Path.GetDirectoryName(dir), true);
+        }
+    }
+
     // GameRun.Start on another resources folder; the game data is read anew from it.
     static void StartOn(string resources)
     {

@@ -1,18 +1,19 @@
 namespace Data
 {
+	// An absent repeated field reads back as an empty one: the arrays the game reads without a null check start empty.
 	public class LevelData
 	{
 		public int stage;
 		public Item item;
 		public int touchLimit;
-		public int[] starCondition;
-		public LayerInfo[] layerInfo;
-		public BlockInfo[] blockInfo;
-		public DirectionInfo[] directionInfo;
-		public MissionInfo[] missionInfo;
+		public int[] starCondition = new int[0];
+		public LayerInfo[] layerInfo = new LayerInfo[0];
+		public BlockInfo[] blockInfo = new BlockInfo[0];
+		public DirectionInfo[] directionInfo = new DirectionInfo[0];
+		public MissionInfo[] missionInfo = new MissionInfo[0];
 		public SpawnInfo[] spawnInfo;
-		public int[] rate;
-		public int[] easyRate;
+		public int[] rate = new int[0];
+		public int[] easyRate = new int[0];
 		public int magicpotType;
 		public int cobraType;
 		public string key;

@@ -2,8 +2,8 @@ namespace Data
 {
 	public class Root
 	{
-		public LevelData[] levelData;
-		public Achievement[] achievements;
+		public LevelData[] levelData = new LevelData[0];
+		public Achievement[] achievements = new Achievement[0];
 		public Options options;
 		public Tutorial tutorialdata;
 		public GameData gamedata;
