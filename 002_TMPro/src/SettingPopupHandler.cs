@@ -1,7 +1,7 @@
 using UnityEngine;
 using Facebook.Unity;
 
-// Settings popup: saves progress to the cloud table of the signed-in Facebook user, or syncs it back.
+// Settings popup: saves progress to the cloud table of the signed-in Facebook user, or syncs it back to a fresh map.
 public class SettingPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 {
     [SerializeField]
@@ -39,7 +39,11 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
     {
         BMSoundHelper.Play("button_click", false);
         SetUser();
-        PlaytomicLeaderboard.Instance.SyncInfo(message => Debug.Log("SettingPopup: " + message));
+        PlaytomicLeaderboard.Instance.SyncInfo(message =>
+        {
+            Debug.Log("SettingPopup: " + message);
+            if (message == SYNC_MESSAGE.LOADSUCCESS) Scene.ChangeTo("LevelScene");
+        });
     }
 
     // The cloud table's player is the signed-in Facebook user.
