@@ -122,7 +122,7 @@ static class Program
                 default: throw new FormatException("unknown key: " + word);
             }
         }
-        level.easyRate = level.easyRate ?? level.rate;
+        if (level.easyRate.Length == 0) level.easyRate = level.rate;
         level.missionInfo = missions.ToArray();
         level.spawnInfo = spawns.ToArray();
         level.layerInfo = new LayerInfo[81];
