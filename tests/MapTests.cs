@@ -98,4 +98,19 @@ public class MapTests
         Assert.Null(Engine.Find("LevelScene/achievementMark"));
         Assert.Equal((coins + 20).ToString(), GameRun.Find("LevelScene/coincount").GetComponent<TMPro.TextMeshPro>().text);
     }
+
+    [Fact]
+    public void TheStarterPackRunsTwoDaysFromTheFirstMapVisit()
+    {
+        EnterMap();
+        Assert.NotNull(Engine.Find("LevelScene/btnStarterPack"));
+        Assert.StartsWith("47:59:", GameRun.Find("LevelScene/starterTimeText").GetComponent<TMPro.TextMeshPro>().text);
+
+        string ended = DateTime.Now.AddDays(-3).ToString();
+        PlayerPrefs.SetString("STARTERPACK_TIME", ended);
+        Scene.ChangeTo("LevelScene", false);
+        Engine.Run(1f);
+        Assert.Null(Engine.Find("LevelScene/btnStarterPack"));
+        Assert.Equal(ended, PlayerPrefs.GetString("STARTERPACK_TIME", "NONE"));
+    }
 }

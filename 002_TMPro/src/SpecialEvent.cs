@@ -12,7 +12,9 @@ public static class SpecialEvent
         get
         {
             string start = PlayerPrefs.GetString("STARTERPACK_TIME", "NONE");
-            return start != "NONE" && DateTime.Now < DateTime.Parse(start).AddDays(2);
+            // The first time the pack is asked for, it starts now.
+            if (start == "NONE") { PlayerPrefs.SetString("STARTERPACK_TIME", start = DateTime.Now.ToString()); PlayerPrefs.Save(); }
+            return DateTime.Now < DateTime.Parse(start).AddDays(2);
         }
     }
 
