@@ -128,4 +128,17 @@ public class FlowTests
         Assert.Equal("19", Remain);
         Assert.True(Puzzle.grid.Blocks[3, 0] != left && Puzzle.grid.Blocks[4, 0] != right);
     }
+
+    [Fact]
+    public void AnItemTutorialStepWithANegativeItemHighlightsNoItem()
+    {
+        StartLevel1();
+        TutorialInfo.Tutorial step = new TutorialInfo.Tutorial(8, 0, string.Empty, true, TouchType.BUTTON, TutorialType.ITEM, -5f, -1);
+        Scene.ShowPopup("TutorialPopup", new object[] { step, Vector3.zero, null, 0 });
+        Engine.Run(0.5f);
+        Assert.Null(Engine.Find("TutorialPopup/itemMask"));
+        Assert.NotNull(Engine.Find("TutorialPopup/finger"));
+        GameRun.Send("TutorialPopup", "OnClickNext");
+        Assert.False(Scene.IsPopupOpen("TutorialPopup"));
+    }
 }

@@ -69,6 +69,20 @@ public class MapTests
         Engine.Run(1f);
         Assert.False(Scene.IsPopupOpen("DailyPopup"));
 
+        // The saved dates still read after the phone's language and region change.
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ar-SA");
+        try
+        {
+            Scene.ChangeTo("LevelScene", false);
+            Engine.Run(1f);
+            Assert.False(Scene.IsPopupOpen("DailyPopup"));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+
         PlayerPrefs.SetString("REWARD_START", DateTime.Now.AddDays(-1).ToString());
         Scene.ChangeTo("LevelScene", false);
         Engine.Run(1f);

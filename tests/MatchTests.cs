@@ -91,6 +91,32 @@ public class MatchTests
     }
 
     [Fact]
+    public void ATurnThatLeavesNoMoveEndsTheMatchInTheFailPopupAlone()
+    {
+        MatchPuzzleCtrl ctrl = OpenFromMap();
+        GameRun.Key(KeyCode.Escape);
+        for (int x = 0; x < Coordinate.width; ++x)
+        {
+            for (int y = 0; y < Coordinate.height; ++y)
+            {
+                Data.BlockInfo info = y == 0 && x < 2 ? new Data.BlockInfo { blockType = 1, blockColor = 1 }
+                    : new Data.BlockInfo { blockType = (int)MatchMania.BLOCK_TYPE.WALL, detailType = (int)ObjectBlockType.STONE2, blockLife = 3 }; // fixed walls: nothing falls
+                ctrl.grid.CreateBlock(ctrl.gameObject, new Point(x, y), info, new[] { 100, 0, 0, 0, 0, 0 });
+            }
+        }
+
+        ctrl.TouchBlock(ctrl.grid.Blocks[0, 0]);
+        bool ribbon = false;
+        for (int frame = 0; frame < 60 * 10; ++frame)
+        {
+            Engine.Step();
+            ribbon |= Scene.IsPopupOpen("TurnRibbonPopup") || Scene.IsPopupOpen("MatchClearPopup");
+        }
+        Assert.True(Scene.IsPopupOpen("MatchFailPopup"));
+        Assert.False(ribbon);
+    }
+
+    [Fact]
     public void TheFirstMatchOfAllRunsAsTheTutorial()
     {
         MatchPuzzleCtrl ctrl = OpenFromMap();

@@ -132,6 +132,41 @@ public class PlayTests : IDisposable
     }
 
     [Fact]
+    public void ABombAndARocketTogetherHitEachCellOfTheirThreeLinesOnce()
+    {
+        PuzzleCtrl ctrl = Open();
+        Put(ctrl, 4, 4, 2, 3, 2);
+        Put(ctrl, 5, 4, 2, 1, 2);
+        // Caged jewels where a column and a row of the blast cross, and on a column alone.
+        foreach (Point p in new[] { new Point(3, 3), new Point(3, 6) })
+            ctrl.grid.CreateLayer(p, new Data.LayerInfo { layerType = (int)LayerType.CAGE });
+        BlockHandler crossed = ctrl.grid.Blocks[3, 3], column = ctrl.grid.Blocks[3, 6];
+        Tap(ctrl, 4, 4);
+        Assert.Equal(column == null, crossed == null);
+        Assert.Equal(ctrl.grid.Layers[3, 6].info.layerType, ctrl.grid.Layers[3, 3].info.layerType);
+    }
+
+    [Fact]
+    public void AFrogAndAHighJellyOnTheBoardHavePictures()
+    {
+        PuzzleCtrl ctrl = Open();
+        Put(ctrl, 4, 4, 4, (int)BlockBlocker.FROG, 0);
+        Put(ctrl, 4, 5, 4, (int)BlockBlocker.HIGHJELLY, 0, 2);
+        Assert.Equal("frog", ctrl.grid.Blocks[4, 4].sprite.spriteName);
+        Assert.Equal("highjelly_2", ctrl.grid.Blocks[4, 5].sprite.spriteName);
+    }
+
+    [Fact]
+    public void DustMovesOneStepATurn()
+    {
+        PuzzleCtrl ctrl = Open();
+        ctrl.grid.CreateLayer(new Point(0, 0), new Data.LayerInfo { layerType = (int)LayerType.TRAP_DUST });
+        Assert.Equal(2, ctrl.grid.ChangeDustLayer().Count);
+        Assert.Single(ctrl.grid.GetDustLayers());
+        Assert.Equal((int)LayerType.TRAP_INIT_DUST, ctrl.grid.Layers[0, 0].info.layerType);
+    }
+
+    [Fact]
     public void AStoneSlabTakesAHitPerAdjacentPopAndBreaksOnTheLast()
     {
         PuzzleCtrl ctrl = Open();
@@ -162,6 +197,21 @@ public class PlayTests : IDisposable
         Assert.True(ctrl.missions[0].IsSuccess());
         Engine.Run(15f);
         Assert.True(Scene.IsPopupOpen("ClearRibbonPopup"));
+    }
+
+    [Fact]
+    public void MovesLeftOnABoardWithNothingToTurnIntoItemsStillEndTheLevel()
+    {
+        PuzzleCtrl ctrl = Open();
+        foreach (Point p in Cells((x, y) => x < 2))
+            Put(ctrl, p.x, p.y, 1, 0, 1);
+        ctrl.grid.Blocks[0, 0].gameObject.SendMessage("TouchBlock");
+        for (int i = 0; i < 600 && !ctrl.jewelBlast.activeSelf; i++)
+            Engine.Step();
+        foreach (Point p in Cells((x, y) => true))
+            Put(ctrl, p.x, p.y, 4, 1, 0, 9);
+        Assert.True(System.Threading.Tasks.Task.Run(() => Engine.Run(15f)).Wait(60000), "the bonus round never ends");
+        Assert.True(Scene.IsPopupOpen("ClearPopup"));
     }
 
     [Fact]

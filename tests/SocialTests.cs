@@ -109,7 +109,7 @@ public class SocialTests : IDisposable
         Clear(0, 1, 100);
         Assert.Equal("SettingPopup: SAVEFAIL", Settings("OnClickSave"));
         Assert.Equal(store, File.ReadAllText(Path.Combine(dir, "playtomic.json")));
-        Assert.Equal("SettingPopup: SAVEFAIL", Settings("OnClickSync"));
+        Assert.Equal("SettingPopup: LOADFAIL", Settings("OnClickSync"));
         Assert.Equal(1, Root.levelData[0].record.starCount);
         Assert.Equal(100, Root.levelData[0].record.bestScore);
     }

@@ -94,7 +94,7 @@ public static class BlockAnimation
 		effect.transform.position = position;
 		effect.transform.localScale = Vector3.one * Coordinate.sizeX * blockSize;
 		// Drills on the left half of the board (negative x) are flipped around the y axis.
-		effect.transform.localRotation = new Quaternion(0, position.x < 0 ? 180 : 0, 0, 0);
+		effect.transform.localRotation = Quaternion.Euler(0, position.x < 0 ? 180 : 0, 0);
 		effect.name = "drillCrash";		
 		effect.Play();
 	}

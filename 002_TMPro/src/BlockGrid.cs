@@ -789,7 +789,7 @@ public class BlockGrid : MonoBehaviour
         {
             for (int j = 0; j < Coordinate.height; j++)
             {
-                if (block.point.x + i >= 0 && block.point.x + i < Coordinate.width && IsExtantBlock(blocks[block.point.x + i, j]) && block != blocks[block.point.x + i, j] && IsVaildItemCrushBlock(new Point(block.point.x + i, j)))
+                if (block.point.x + i >= 0 && block.point.x + i < Coordinate.width && IsExtantBlock(blocks[block.point.x + i, j]) && block != blocks[block.point.x + i, j] && !matchblocks.Contains(blocks[block.point.x + i, j]) && IsVaildItemCrushBlock(new Point(block.point.x + i, j)))
                 {
                     matchblocks.Add(blocks[block.point.x + i, j]);
                 }
@@ -797,7 +797,7 @@ public class BlockGrid : MonoBehaviour
 
             for (int j = 0; j < Coordinate.width; j++)
             {
-                if (block.point.y + i >= 0 && block.point.y + i < Coordinate.height && IsExtantBlock(blocks[j, block.point.y + i]) && block != blocks[j, block.point.y + i] && IsVaildItemCrushBlock(new Point(j, block.point.y + i)))
+                if (block.point.y + i >= 0 && block.point.y + i < Coordinate.height && IsExtantBlock(blocks[j, block.point.y + i]) && block != blocks[j, block.point.y + i] && !matchblocks.Contains(blocks[j, block.point.y + i]) && IsVaildItemCrushBlock(new Point(j, block.point.y + i)))
                 {
                     matchblocks.Add(blocks[j, block.point.y + i]);
                 }
@@ -1669,7 +1669,7 @@ public class BlockGrid : MonoBehaviour
         {
             for (int row = 0; row < Coordinate.height; row++)
             {
-                if (layers[col, row] != null && layers[col, row].info.layerType == (int)LayerType.TRAP_DUST)
+                if (layers[col, row] != null && layers[col, row].info.layerType == (int)LayerType.TRAP_DUST && !changeList.Contains(layers[col, row]))
                 {
                     // Recomputed for each dust cell, so picks reflect moves made earlier in this
                     // call. A cell without an extant block is never chosen. When none qualifies,

@@ -65,7 +65,9 @@ public class BlockSpriteName
         {BlockBlocker.BUTTERFLY, "butterfly"},
         {BlockBlocker.MIRRORON, "mirror_on"},
         {BlockBlocker.MIRROROFF, "mirror_off"},
-        {BlockBlocker.COBRA, "cobra"}
+        {BlockBlocker.COBRA, "cobra"},
+        {BlockBlocker.FROG, "frog"},
+        {BlockBlocker.HIGHJELLY, "highjelly"}
     };
 
     public static Dictionary<BlockCombination, string> blockCombinationName = new Dictionary<BlockCombination, string>()
@@ -153,8 +155,8 @@ public class BlockSpriteName
             }
             else if (info.detailType == (int) BlockBlocker.SILVERCUP)
             {
-                // SILVERCUP, GOLDBAR, FROG and HIGHJELLY are not keys in blockBlockerName as
-                // shown, so reaching these branches throws unless the table gains an entry.
+                // SILVERCUP and GOLDBAR share their numbers with CRYSTAL and BUTTERFLY and take
+                // those entries of blockBlockerName.
                 return string.Format("{0}", blockBlockerName[(BlockBlocker) info.detailType]);
             }
             else if (info.detailType == (int) BlockBlocker.GOLDBAR)
@@ -206,15 +208,15 @@ public class BlockSpriteName
     }
 
     /// <summary>
-    /// Picks the picture for a coloured block that is about to turn into an item; ROW has no branch
-    /// and gets the empty string, just like any other unlisted state.
+    /// Picks the picture for a coloured block that is about to turn into an item; both rockets share
+    /// the line picture, and any other unlisted state gets the empty string.
     /// </summary>
     public static string GetStateName(BlockItem state, BlockInfo info)
     {
         // A state of 0 means no item, so the plain block colour is used.
         if (state == 0)
             return blockColorName[(BlockColor) info.blockColor];
-        else if (state == BlockItem.COL)
+        else if (state == BlockItem.COL || state == BlockItem.ROW)
             return string.Format("{0}{1}", blockColorName[(BlockColor) info.blockColor], "_line");
         else if (state == BlockItem.BOMB)
             return string.Format("{0}{1}", blockColorName[(BlockColor) info.blockColor], "_bomb");

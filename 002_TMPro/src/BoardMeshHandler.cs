@@ -30,6 +30,7 @@ public class BoardMeshHandler : BMRecycler
 		mesh.RecalculateNormals();
 		mesh.RecalculateBounds();
 		
+		Destroy(filter.mesh);
 		filter.mesh = mesh;
 
 		// Masks sit at z 0.1, in front of plain board meshes at 0.2.

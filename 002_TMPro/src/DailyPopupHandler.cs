@@ -48,9 +48,9 @@ public class DailyPopupHandler : MonoBehaviour, IPopupWnd
 		BMSoundHelper.Play("popup");
 
 		// The start time is written only the first time, so later openings count days from that
-		// moment.
+		// moment; its sortable form reads back under any language or region.
 		if(PlayerPrefs.GetString("REWARD_START", "NONE").Equals("NONE")){
-			PlayerPrefs.SetString ("REWARD_START", DateTime.Now.ToString());
+			PlayerPrefs.SetString ("REWARD_START", DateTime.Now.ToString("s"));
 			PlayerPrefs.Save();
 		}
 		PlayerPrefs.SetString ("REWARD_TIME", DateTime.Now.ToString());

@@ -46,6 +46,7 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 
 	bool isShowMatchPopup;
 	bool isShowTimeDailyPuzzlePopup;
+	IEnumerator starterPackRoutine;
 	/// <summary>
 	/// Typing E jumps to EditScene; the timer reset to -100 blocks a repeat while the key stays
 	/// held, and OnEnterScene sets it back to 0.
@@ -64,6 +65,7 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 	/// A non-null param must be a boxed bool: true queues the match popup before the other popups.
 	/// </summary>
 	public void OnEnterScene(object param) {
+        isShowMatchPopup = false;
         if( param != null ) {
             isShowMatchPopup = (bool)param;
         }
@@ -137,8 +139,8 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 	}
 
 	void SetSpecialEvent() {
-		StopCoroutine( CoSetStarterPack() );
-		StartCoroutine( CoSetStarterPack() );
+		if( starterPackRoutine != null ) StopCoroutine( starterPackRoutine );
+		StartCoroutine( starterPackRoutine = CoSetStarterPack() );
 		SetValentinePack() ;
 
 		// Values are read after the starter timer and valentine button refresh, so the layout
@@ -406,12 +408,12 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IHandlerBase {
 			// On the first play, or on a new calendar day, the date is stamped, the day's clear
 			// count resets and the match popup is queued.
 			if( lastplay_date.Equals( "NONE" ) == true ) {
-				PlayerPrefs.SetString( key, DateTime.Now.ToString( "yyyy/MM/dd" ) );
+				PlayerPrefs.SetString( key, DateTime.Today.ToString( "s" ) );
 				PlayerPrefs.Save() ;
 				isValidDailypuzzle = true ;
                 isShowTimeDailyPuzzlePopup = true ;
 			} else if( (DateTime.Now - DateTime.Parse( lastplay_date ) ).Days > 0 ) {
-				PlayerPrefs.SetString( key, DateTime.Now.ToString( "yyyy/MM/dd" ) );
+				PlayerPrefs.SetString( key, DateTime.Today.ToString( "s" ) );
 				PlayerPrefs.SetInt( "DAILYPUZZLE_CLEARLEVEL", 0 ) ;
 				PlayerPrefs.Save() ;
 				isValidDailypuzzle = true ;

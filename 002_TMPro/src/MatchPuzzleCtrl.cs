@@ -408,6 +408,8 @@ public class MatchPuzzleCtrl : MonoBehaviour
 				{
 					onPuzzleFail();
 				}
+
+				yield break;
 			}
 			else
 			{

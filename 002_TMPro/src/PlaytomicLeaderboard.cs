@@ -185,7 +185,7 @@ public class PlaytomicLeaderboard : SingletonMonoBehaviour<PlaytomicLeaderboard>
 	public void SyncInfo(System.Action<SYNC_MESSAGE> callback = null) {
 		if (AccessToken.CurrentAccessToken == null || string.IsNullOrEmpty(AccessToken.CurrentAccessToken.UserId)) {
 			if (callback != null)
-				callback(SYNC_MESSAGE.SAVEFAIL);
+				callback(SYNC_MESSAGE.LOADFAIL);
 			return;
 		}
 

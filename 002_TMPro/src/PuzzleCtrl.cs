@@ -2403,7 +2403,7 @@ public partial class PuzzleCtrl : MonoBehaviour
 
                         spawnIntervals[i] = currentLevel.spawnInfo[i].interval;
 
-                        currentCount--;
+                        currentCount++;
                     }
                 }
             }
@@ -3050,7 +3050,7 @@ public partial class PuzzleCtrl : MonoBehaviour
     /// <summary>
     /// The clear bonus round. Each remaining move turns a random plain gem into an item worth 500.
     /// All items on the board are then fired, first from the top row down and then from the bottom
-    /// up. It repeats while moves are left.
+    /// up. It repeats while moves are left and the board holds a plain gem or an item to spend them on.
     /// </summary>
     IEnumerator CoClearAnimation(BlockItem item) 
     {
@@ -3084,6 +3084,9 @@ public partial class PuzzleCtrl : MonoBehaviour
                 }
             }
 
+            // With no plain gem and no item left, the moves cannot be spent.
+            if (!isRemainItem && checkVaildBlocks.Count == 0)
+                break;
 
             // Each remaining move is spent on one gem. It stops early when no plain gems are left.
             while (touchLimit > 0 && checkVaildBlocks.Count > 0)

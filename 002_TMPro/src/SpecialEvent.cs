@@ -13,7 +13,7 @@ public static class SpecialEvent
         {
             string start = PlayerPrefs.GetString("STARTERPACK_TIME", "NONE");
             // The first time the pack is asked for, it starts now.
-            if (start == "NONE") { PlayerPrefs.SetString("STARTERPACK_TIME", start = DateTime.Now.ToString()); PlayerPrefs.Save(); }
+            if (start == "NONE") { PlayerPrefs.SetString("STARTERPACK_TIME", start = DateTime.Now.ToString("s")); PlayerPrefs.Save(); }
             return DateTime.Now < DateTime.Parse(start).AddDays(2);
         }
     }

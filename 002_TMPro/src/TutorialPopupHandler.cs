@@ -150,12 +150,12 @@ public class TutorialPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
         // 핑거 & 보드칸 셋팅
         Vector3 tutorialPosition = Vector3.zero;
         // This branch must run after the mask setup above, because the finger position reads the
-        // first mask created there. An empty point array, or an ITEM step with a negative index,
-        // leaves that list empty and indexing [0] throws.
+        // first mask created there. An empty point array leaves that list empty and indexing [0]
+        // throws; an ITEM step with a negative index has no mask and keeps the finger at zero.
         if (tutorial.tutorialType == TutorialType.BLOCK) {
             tutorialPosition = cam.ScreenCamera.transform.InverseTransformPoint(tutorialMasks[0].transform.position);
             SetBoundBlocks((Point[])tutorial.obj);
-		} else if (tutorial.tutorialType == TutorialType.ITEM) {
+		} else if (tutorial.tutorialType == TutorialType.ITEM && itemMasks.Count > 0) {
             tutorialPosition = cam.ScreenCamera.transform.InverseTransformPoint(itemMasks[0].transform.position);
             SetBoundGameObject(itemMasks[0].gameObject);
         } else if (tutorial.tutorialType == TutorialType.BLOCKTYPE) {
