@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using PriveLio;
 using UnityEngine;
@@ -70,8 +71,8 @@ public class MapTests
         Assert.False(Scene.IsPopupOpen("DailyPopup"));
 
         // The saved dates still read after the phone's language and region change.
-        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ar-SA");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
         try
         {
             Scene.ChangeTo("LevelScene", false);
@@ -80,7 +81,7 @@ public class MapTests
         }
         finally
         {
-            System.Globalization.CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentCulture = culture;
         }
 
         PlayerPrefs.SetString("REWARD_START", DateTime.Now.AddDays(-1).ToString());
