@@ -445,9 +445,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 			// StartSubItem and EndSubItem frame the nested message with a length prefix. They have
 			// to stay paired around the nested Write, or everything written after this point is
 			// corrupted.
-			global::ProtoBuf.SubItemToken name1 = global::ProtoBuf.ProtoWriter.StartSubItem(item, dest);
+			global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(item, dest);
 			Write(item, dest);
-			global::ProtoBuf.ProtoWriter.EndSubItem(name1, dest);
+			global::ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 		}
 		int touchLimit = @this.touchLimit;
 		if(touchLimit != default(int)) {
@@ -458,9 +458,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 		if(starCondition != null) {
 			// Each int gets its own field-4 header, in the unpacked form. A zero element is still
 			// written here, unlike scalar fields, so {0,3} survives as two entries.
-			foreach(int item2 in starCondition) {
+			foreach(int element in starCondition) {
 				global::ProtoBuf.ProtoWriter.WriteFieldHeader(4, global::ProtoBuf.WireType.Variant, dest);
-				global::ProtoBuf.ProtoWriter.WriteInt32(item2, dest);
+				global::ProtoBuf.ProtoWriter.WriteInt32(element, dest);
 			}
 		}
 		// Null elements are skipped without leaving a placeholder. A layerInfo of {A, null, B}
@@ -468,56 +468,56 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 		// round trip. The same applies to every message array written below.
 		global::Data.LayerInfo[] layerInfo = @this.layerInfo;
 		if(layerInfo != null) {
-			foreach(global::Data.LayerInfo item3 in layerInfo) {
-				if(item3 != null) {
+			foreach(global::Data.LayerInfo element in layerInfo) {
+				if(element != null) {
 					global::ProtoBuf.ProtoWriter.WriteFieldHeader(5, global::ProtoBuf.WireType.String, dest);
-					global::ProtoBuf.SubItemToken name2 = global::ProtoBuf.ProtoWriter.StartSubItem(item3, dest);
-					Write(item3, dest);
-					global::ProtoBuf.ProtoWriter.EndSubItem(name2, dest);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(element, dest);
+					Write(element, dest);
+					global::ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 				}
 			}
 		}
 		global::Data.BlockInfo[] blockInfo = @this.blockInfo;
 		if(blockInfo != null) {
-			foreach(global::Data.BlockInfo item4 in blockInfo) {
-				if(item4 != null) {
+			foreach(global::Data.BlockInfo element in blockInfo) {
+				if(element != null) {
 					global::ProtoBuf.ProtoWriter.WriteFieldHeader(6, global::ProtoBuf.WireType.String, dest);
-					global::ProtoBuf.SubItemToken name3 = global::ProtoBuf.ProtoWriter.StartSubItem(item4, dest);
-					Write(item4, dest);
-					global::ProtoBuf.ProtoWriter.EndSubItem(name3, dest);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(element, dest);
+					Write(element, dest);
+					global::ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 				}
 			}
 		}
 		global::Data.DirectionInfo[] directionInfo = @this.directionInfo;
 		if(directionInfo != null) {
-			foreach(global::Data.DirectionInfo item5 in directionInfo) {
-				if(item5 != null) {
+			foreach(global::Data.DirectionInfo element in directionInfo) {
+				if(element != null) {
 					global::ProtoBuf.ProtoWriter.WriteFieldHeader(7, global::ProtoBuf.WireType.String, dest);
-					global::ProtoBuf.SubItemToken name4 = global::ProtoBuf.ProtoWriter.StartSubItem(item5, dest);
-					Write(item5, dest);
-					global::ProtoBuf.ProtoWriter.EndSubItem(name4, dest);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(element, dest);
+					Write(element, dest);
+					global::ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 				}
 			}
 		}
 		global::Data.MissionInfo[] missionInfo = @this.missionInfo;
 		if(missionInfo != null) {
-			foreach(global::Data.MissionInfo item6 in missionInfo) {
-				if(item6 != null) {
+			foreach(global::Data.MissionInfo element in missionInfo) {
+				if(element != null) {
 					global::ProtoBuf.ProtoWriter.WriteFieldHeader(8, global::ProtoBuf.WireType.String, dest);
-					global::ProtoBuf.SubItemToken name5 = global::ProtoBuf.ProtoWriter.StartSubItem(item6, dest);
-					Write(item6, dest);
-					global::ProtoBuf.ProtoWriter.EndSubItem(name5, dest);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(element, dest);
+					Write(element, dest);
+					global::ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 				}
 			}
 		}
 		global::Data.SpawnInfo[] spawnInfo = @this.spawnInfo;
 		if(spawnInfo != null) {
-			foreach(global::Data.SpawnInfo item7 in spawnInfo) {
-				if(item7 != null) {
+			foreach(global::Data.SpawnInfo element in spawnInfo) {
+				if(element != null) {
 					global::ProtoBuf.ProtoWriter.WriteFieldHeader(9, global::ProtoBuf.WireType.String, dest);
-					global::ProtoBuf.SubItemToken name6 = global::ProtoBuf.ProtoWriter.StartSubItem(item7, dest);
-					Write(item7, dest);
-					global::ProtoBuf.ProtoWriter.EndSubItem(name6, dest);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(element, dest);
+					Write(element, dest);
+					global::ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 				}
 			}
 		}
@@ -525,16 +525,16 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 		// their lengths match.
 		int[] rate = @this.rate;
 		if(rate != null) {
-			foreach(int item8 in rate) {
+			foreach(int element in rate) {
 				global::ProtoBuf.ProtoWriter.WriteFieldHeader(10, global::ProtoBuf.WireType.Variant, dest);
-				global::ProtoBuf.ProtoWriter.WriteInt32(item8, dest);
+				global::ProtoBuf.ProtoWriter.WriteInt32(element, dest);
 			}
 		}
 		int[] easyRate = @this.easyRate;
 		if(easyRate != null) {
-			foreach(int item9 in easyRate) {
+			foreach(int element in easyRate) {
 				global::ProtoBuf.ProtoWriter.WriteFieldHeader(11, global::ProtoBuf.WireType.Variant, dest);
-				global::ProtoBuf.ProtoWriter.WriteInt32(item9, dest);
+				global::ProtoBuf.ProtoWriter.WriteInt32(element, dest);
 			}
 		}
 		int magicpotType = @this.magicpotType;
@@ -580,9 +580,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				global::Data.Item oldValue = obj.item;
 				// The sub-item token bounds the nested read to this message's length. EndSubItem
 				// has to run before any more fields of the outer message are read.
-				global::ProtoBuf.SubItemToken name1 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 				global::Data.Item value = Read(oldValue, source);
-				global::ProtoBuf.ProtoReader.EndSubItem(name1, source);
+				global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 				if(value != null) obj.item = value;
 			} else if(num==3) {
 				if(obj == null) {
@@ -603,18 +603,18 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				// the packed form, one length-delimited block holds all the Variant values. The
 				// writer only ever produces the unpacked form.
 				if(source.WireType != global::ProtoBuf.WireType.String) {
-					int fieldNumber1 = source.FieldNumber;
+					int fieldNumber = source.FieldNumber;
 					do {
 						value.Add(source.ReadInt32());
-					} while(source.TryReadFieldHeader(fieldNumber1));
+					} while(source.TryReadFieldHeader(fieldNumber));
 				} else {
-					global::ProtoBuf.SubItemToken name2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 					// HasSubValue stops at the end of the packed block. An empty block adds
 					// nothing, but it still replaces the array with a copy of the old one.
 					while(global::ProtoBuf.ProtoReader.HasSubValue(global::ProtoBuf.WireType.Variant, source)) {
 						value.Add(source.ReadInt32());
 					}
-					global::ProtoBuf.ProtoReader.EndSubItem(name2, source);
+					global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 				}
 				// Repeated fields merge by appending, not replacing. If obj already holds
 				// starCondition {1,2,3} and the stream carries {4,5}, the result is {1,2,3,4,5}.
@@ -637,11 +637,11 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				// appears again later, it comes back to this branch and appends.
 				int fieldNumber = source.FieldNumber;
 				do {
-					global::ProtoBuf.SubItemToken name2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 					// Each element is read into a fresh instance, never merged into an existing
 					// element. So elements are only ever appended, never updated by position.
 					global::Data.LayerInfo element = Read(default(global::Data.LayerInfo), source);
-					global::ProtoBuf.ProtoReader.EndSubItem(name2, source);
+					global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 					value.Add(element);
 				} while(source.TryReadFieldHeader(fieldNumber));
 				int oldLen = oldValue == null ? 0 : oldValue.Length;
@@ -658,9 +658,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				global::System.Collections.Generic.List<global::Data.BlockInfo> value = new global::System.Collections.Generic.List<global::Data.BlockInfo>();
 				int fieldNumber = source.FieldNumber;
 				do {
-					global::ProtoBuf.SubItemToken name2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 					global::Data.BlockInfo element = Read(default(global::Data.BlockInfo), source);
-					global::ProtoBuf.ProtoReader.EndSubItem(name2, source);
+					global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 					value.Add(element);
 				} while(source.TryReadFieldHeader(fieldNumber));
 				int oldLen = oldValue == null ? 0 : oldValue.Length;
@@ -677,9 +677,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				global::System.Collections.Generic.List<global::Data.DirectionInfo> value = new global::System.Collections.Generic.List<global::Data.DirectionInfo>();
 				int fieldNumber = source.FieldNumber;
 				do {
-					global::ProtoBuf.SubItemToken name2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 					global::Data.DirectionInfo element = Read(default(global::Data.DirectionInfo), source);
-					global::ProtoBuf.ProtoReader.EndSubItem(name2, source);
+					global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 					value.Add(element);
 				} while(source.TryReadFieldHeader(fieldNumber));
 				int oldLen = oldValue == null ? 0 : oldValue.Length;
@@ -696,9 +696,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				global::System.Collections.Generic.List<global::Data.MissionInfo> value = new global::System.Collections.Generic.List<global::Data.MissionInfo>();
 				int fieldNumber = source.FieldNumber;
 				do {
-					global::ProtoBuf.SubItemToken name2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 					global::Data.MissionInfo element = Read(default(global::Data.MissionInfo), source);
-					global::ProtoBuf.ProtoReader.EndSubItem(name2, source);
+					global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 					value.Add(element);
 				} while(source.TryReadFieldHeader(fieldNumber));
 				int oldLen = oldValue == null ? 0 : oldValue.Length;
@@ -715,9 +715,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				global::System.Collections.Generic.List<global::Data.SpawnInfo> value = new global::System.Collections.Generic.List<global::Data.SpawnInfo>();
 				int fieldNumber = source.FieldNumber;
 				do {
-					global::ProtoBuf.SubItemToken name2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 					global::Data.SpawnInfo element = Read(default(global::Data.SpawnInfo), source);
-					global::ProtoBuf.ProtoReader.EndSubItem(name2, source);
+					global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 					value.Add(element);
 				} while(source.TryReadFieldHeader(fieldNumber));
 				int oldLen = oldValue == null ? 0 : oldValue.Length;
@@ -735,16 +735,16 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				int[] oldValue = obj.rate;
 				global::System.Collections.Generic.List<int> value = new global::System.Collections.Generic.List<int>();
 				if(source.WireType != global::ProtoBuf.WireType.String) {
-					int fieldNumber1 = source.FieldNumber;
+					int fieldNumber = source.FieldNumber;
 					do {
 						value.Add(source.ReadInt32());
-					} while(source.TryReadFieldHeader(fieldNumber1));
+					} while(source.TryReadFieldHeader(fieldNumber));
 				} else {
-					global::ProtoBuf.SubItemToken name3 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 					while(global::ProtoBuf.ProtoReader.HasSubValue(global::ProtoBuf.WireType.Variant, source)) {
 						value.Add(source.ReadInt32());
 					}
-					global::ProtoBuf.ProtoReader.EndSubItem(name3, source);
+					global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 				}
 				int oldLen = oldValue == null ? 0 : oldValue.Length;
 				int[] newValue = new int[oldLen + value.Count];
@@ -759,16 +759,16 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				int[] oldValue = obj.easyRate;
 				global::System.Collections.Generic.List<int> value = new global::System.Collections.Generic.List<int>();
 				if(source.WireType != global::ProtoBuf.WireType.String) {
-					int fieldNumber1 = source.FieldNumber;
+					int fieldNumber = source.FieldNumber;
 					do {
 						value.Add(source.ReadInt32());
-					} while(source.TryReadFieldHeader(fieldNumber1));
+					} while(source.TryReadFieldHeader(fieldNumber));
 				} else {
-					global::ProtoBuf.SubItemToken name4 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 					while(global::ProtoBuf.ProtoReader.HasSubValue(global::ProtoBuf.WireType.Variant, source)) {
 						value.Add(source.ReadInt32());
 					}
-					global::ProtoBuf.ProtoReader.EndSubItem(name4, source);
+					global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 				}
 				int oldLen = oldValue == null ? 0 : oldValue.Length;
 				int[] newValue = new int[oldLen + value.Count];
@@ -996,46 +996,46 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 		if(@this.GetType()!=typeof(global::Data.Root)) global::ProtoBuf.Meta.TypeModel.ThrowUnexpectedSubtype(typeof(global::Data.Root), @this.GetType());
 		global::Data.LevelData[] levelData = @this.levelData;
 		if(levelData != null) {
-			foreach(global::Data.LevelData item in levelData) {
-				if(item != null) {
+			foreach(global::Data.LevelData element in levelData) {
+				if(element != null) {
 					global::ProtoBuf.ProtoWriter.WriteFieldHeader(1, global::ProtoBuf.WireType.String, dest);
-					global::ProtoBuf.SubItemToken name = global::ProtoBuf.ProtoWriter.StartSubItem(item, dest);
-					Write(item, dest);
-					global::ProtoBuf.ProtoWriter.EndSubItem(name, dest);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(element, dest);
+					Write(element, dest);
+					global::ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 				}
 			}
 		}
 		global::Data.Achievement[] achievements = @this.achievements;
 		if(achievements != null) {
-			foreach(global::Data.Achievement item2 in achievements) {
-				if(item2 != null) {
+			foreach(global::Data.Achievement element in achievements) {
+				if(element != null) {
 					global::ProtoBuf.ProtoWriter.WriteFieldHeader(2, global::ProtoBuf.WireType.String, dest);
-					global::ProtoBuf.SubItemToken name2 = global::ProtoBuf.ProtoWriter.StartSubItem(item2, dest);
-					Write(item2, dest);
-					global::ProtoBuf.ProtoWriter.EndSubItem(name2, dest);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(element, dest);
+					Write(element, dest);
+					global::ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 				}
 			}
 		}
 		global::Data.Options options = @this.options;
 		if(options != null) {
 			global::ProtoBuf.ProtoWriter.WriteFieldHeader(10, global::ProtoBuf.WireType.String, dest);
-			global::ProtoBuf.SubItemToken name3 = global::ProtoBuf.ProtoWriter.StartSubItem(options, dest);
+			global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(options, dest);
 			Write(options, dest);
-			global::ProtoBuf.ProtoWriter.EndSubItem(name3, dest);
+			global::ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 		}
 		global::Data.Tutorial tutorialdata = @this.tutorialdata;
 		if(tutorialdata != null) {
 			global::ProtoBuf.ProtoWriter.WriteFieldHeader(11, global::ProtoBuf.WireType.String, dest);
-			global::ProtoBuf.SubItemToken name4 = global::ProtoBuf.ProtoWriter.StartSubItem(tutorialdata, dest);
+			global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(tutorialdata, dest);
 			Write(tutorialdata, dest);
-			global::ProtoBuf.ProtoWriter.EndSubItem(name4, dest);
+			global::ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 		}
 		global::Data.GameData gamedata = @this.gamedata;
 		if(gamedata != null) {
 			global::ProtoBuf.ProtoWriter.WriteFieldHeader(12, global::ProtoBuf.WireType.String, dest);
-			global::ProtoBuf.SubItemToken name5 = global::ProtoBuf.ProtoWriter.StartSubItem(gamedata, dest);
+			global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoWriter.StartSubItem(gamedata, dest);
 			Write(gamedata, dest);
-			global::ProtoBuf.ProtoWriter.EndSubItem(name5, dest);
+			global::ProtoBuf.ProtoWriter.EndSubItem(token, dest);
 		}
 	}
 	private static global::Data.Root Read(global::Data.Root obj, global::ProtoBuf.ProtoReader source) {
@@ -1052,9 +1052,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				global::System.Collections.Generic.List<global::Data.LevelData> value = new global::System.Collections.Generic.List<global::Data.LevelData>();
 				int fieldNumber = source.FieldNumber;
 				do {
-					global::ProtoBuf.SubItemToken name1 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 					global::Data.LevelData element = Read(default(global::Data.LevelData), source);
-					global::ProtoBuf.ProtoReader.EndSubItem(name1, source);
+					global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 					value.Add(element);
 				} while(source.TryReadFieldHeader(fieldNumber));
 				int oldLen = oldValue == null ? 0 : oldValue.Length;
@@ -1071,9 +1071,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				global::System.Collections.Generic.List<global::Data.Achievement> value = new global::System.Collections.Generic.List<global::Data.Achievement>();
 				int fieldNumber = source.FieldNumber;
 				do {
-					global::ProtoBuf.SubItemToken name1 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 					global::Data.Achievement element = Read(default(global::Data.Achievement), source);
-					global::ProtoBuf.ProtoReader.EndSubItem(name1, source);
+					global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 					value.Add(element);
 				} while(source.TryReadFieldHeader(fieldNumber));
 				int oldLen = oldValue == null ? 0 : oldValue.Length;
@@ -1089,9 +1089,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				// Options, tutorial and game data merge into the instances Root already has,
 				// unlike the level and achievement arrays, which only grow.
 				global::Data.Options oldValue = obj.options;
-				global::ProtoBuf.SubItemToken name1 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 				global::Data.Options value = Read(oldValue, source);
-				global::ProtoBuf.ProtoReader.EndSubItem(name1, source);
+				global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 				if(value != null) obj.options = value;
 			} else if(num==11) {
 				if(obj == null) {
@@ -1099,9 +1099,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 					global::ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
 				global::Data.Tutorial oldValue = obj.tutorialdata;
-				global::ProtoBuf.SubItemToken name2 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 				global::Data.Tutorial value = Read(oldValue, source);
-				global::ProtoBuf.ProtoReader.EndSubItem(name2, source);
+				global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 				if(value != null) obj.tutorialdata = value;
 			} else if(num==12) {
 				if(obj == null) {
@@ -1109,9 +1109,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 					global::ProtoBuf.ProtoReader.NoteObject(obj, source);
 				}
 				global::Data.GameData oldValue = obj.gamedata;
-				global::ProtoBuf.SubItemToken name3 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+				global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 				global::Data.GameData value = Read(oldValue, source);
-				global::ProtoBuf.ProtoReader.EndSubItem(name3, source);
+				global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 				if(value != null) obj.gamedata = value;
 			} else {
 				if(obj == null) {
@@ -1178,9 +1178,9 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 		// cols is written unpacked, one field-9 header per value, and zeros are included.
 		int[] cols = @this.cols;
 		if(cols != null) {
-			foreach(int item2 in cols) {
+			foreach(int element in cols) {
 				global::ProtoBuf.ProtoWriter.WriteFieldHeader(9, global::ProtoBuf.WireType.Variant, dest);
-				global::ProtoBuf.ProtoWriter.WriteInt32(item2, dest);
+				global::ProtoBuf.ProtoWriter.WriteInt32(element, dest);
 			}
 		}
 	}
@@ -1253,16 +1253,16 @@ public sealed class DataBuilder : global::ProtoBuf.Meta.TypeModel {
 				int[] oldValue = obj.cols;
 				global::System.Collections.Generic.List<int> value = new global::System.Collections.Generic.List<int>();
 				if(source.WireType != global::ProtoBuf.WireType.String) {
-					int fieldNumber1 = source.FieldNumber;
+					int fieldNumber = source.FieldNumber;
 					do {
 						value.Add(source.ReadInt32());
-					} while(source.TryReadFieldHeader(fieldNumber1));
+					} while(source.TryReadFieldHeader(fieldNumber));
 				} else {
-					global::ProtoBuf.SubItemToken name1 = global::ProtoBuf.ProtoReader.StartSubItem(source);
+					global::ProtoBuf.SubItemToken token = global::ProtoBuf.ProtoReader.StartSubItem(source);
 					while(global::ProtoBuf.ProtoReader.HasSubValue(global::ProtoBuf.WireType.Variant, source)) {
 						value.Add(source.ReadInt32());
 					}
-					global::ProtoBuf.ProtoReader.EndSubItem(name1, source);
+					global::ProtoBuf.ProtoReader.EndSubItem(token, source);
 				}
 				int oldLen = oldValue == null ? 0 : oldValue.Length;
 				int[] newValue = new int[oldLen + value.Count];

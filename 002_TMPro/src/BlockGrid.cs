@@ -116,7 +116,7 @@ public class BlockGrid : MonoBehaviour
             // Cells further along y are drawn nearer the camera in steps of 0.01, and x adds 0.001
             // within a row. Point (3, 2) sits 0.023 in front. The y step stays dominant while x is
             // at most 9.
-            layer.transform.localPosition = Coordinate.PuzzleToWorld(new Point(_point.x, _point.y)) + Vector3.back * _point.x * 0.001f + Vector3.back * _point.y * 0.01f;
+            layer.transform.localPosition = Coordinate.PuzzleToWorld(_point) + Vector3.back * _point.x * 0.001f + Vector3.back * _point.y * 0.01f;
             layer.name = "layer";
             layer.transform.localScale = Vector3.one * Coordinate.sizeX;
             layer.SetData(info, _sinkerDirection);
@@ -126,7 +126,7 @@ public class BlockGrid : MonoBehaviour
         else
         {
             layers[_point.x, _point.y].transform.parent = this.transform;
-            layers[_point.x, _point.y].transform.localPosition = Coordinate.PuzzleToWorld(new Point(_point.x, _point.y)) + Vector3.back * _point.x * 0.001f + Vector3.back * _point.y * 0.01f;
+            layers[_point.x, _point.y].transform.localPosition = Coordinate.PuzzleToWorld(_point) + Vector3.back * _point.x * 0.001f + Vector3.back * _point.y * 0.01f;
             layers[_point.x, _point.y].name = "layer";
             layers[_point.x, _point.y].transform.localScale = Vector3.one * Coordinate.sizeX;
             layers[_point.x, _point.y].SetData(info, _sinkerDirection);
@@ -224,29 +224,17 @@ public class BlockGrid : MonoBehaviour
 
     public List<BlockHandler> GetCombinationMatchBlock(BlockHandler block)
     {
-        List<BlockHandler> findblocks = new List<BlockHandler>();
-
-        findblocks = CombinationMatch(block);
-
-        return findblocks;
+        return CombinationMatch(block);
     }
 
     public List<BlockHandler> GetNormalMatchBlock(BlockHandler block)
     {
-        List<BlockHandler> findblocks = new List<BlockHandler>();
-
-        findblocks = NormalMatch(block);
-
-        return findblocks;
+        return NormalMatch(block);
     }
 
     public List<BlockHandler> GetMatchSide(List<BlockHandler> matchblocks)
     {
-        List<BlockHandler> findblocks = new List<BlockHandler>();
-
-        findblocks = MatchSide(matchblocks);
-
-        return findblocks;
+        return MatchSide(matchblocks);
     }
 
     public List<BlockHandler> GetItemMatchBlock(BlockHandler block)
@@ -569,7 +557,7 @@ public class BlockGrid : MonoBehaviour
                         else if (blocks[col, row].info.blockType == (int)BlockType.OBJECT && blocks[col, row].info.detailType == (int)ObjectBlockType.ONION)
                         {
                             // An ONION of colour 0 is hit by a match of any colour.
-                            if (blocks[col, row].info.blockColor == matchblocks[i].info.blockColor || blocks[col, row].info.blockColor == 0)
+                            if (blocks[col, row].info.blockColor == matchblocks[i].info.blockColor || blocks[col, row].info.blockColor == (int)BlockColor.NONE)
                             {
                                 findblocks.Add(blocks[col, row]);
 
@@ -1105,7 +1093,7 @@ public class BlockGrid : MonoBehaviour
 
     public List<BlockHandler> GetCobra()
     {
-        List<BlockHandler> chameleon = new List<BlockHandler>();
+        List<BlockHandler> cobras = new List<BlockHandler>();
         
         for (int col = 0; col < Coordinate.width; col++)
         {
@@ -1114,12 +1102,12 @@ public class BlockGrid : MonoBehaviour
                 // Only CAKE objects whose action is ACTION.
                 if (IsExtantBlock(blocks[col, row]) && blocks[col, row].info.blockType == (int)BlockType.OBJECT && blocks[col, row].info.detailType == (int)ObjectBlockType.CAKE && blocks[col, row].action == BlockAction.ACTION)
                 {
-                    chameleon.Add(blocks[col, row]);
+                    cobras.Add(blocks[col, row]);
                 }
             }
         }
         
-        return chameleon;
+        return cobras;
     }
 
     public List<BlockHandler> GetTimebomb()
@@ -1247,7 +1235,6 @@ public class BlockGrid : MonoBehaviour
 
     public bool IsTimebombZero()
     {
-        List<BlockHandler> normalblock = new List<BlockHandler>();
         for (int col = 0; col < Coordinate.width; col++)
         {
             for (int row = 0; row < Coordinate.height; row++)
@@ -1450,8 +1437,7 @@ public class BlockGrid : MonoBehaviour
                 {
                     if (blocks[i, j].info.blockType == (int)BlockType.NORMAL || blocks[i, j].info.blockType == (int)BlockType.ITEM)
                     {
-                        BlockItem itemState = BlockItem.NONE;
-                        blocks[i, j].SetState(itemState);
+                        blocks[i, j].SetState(BlockItem.NONE);
                     }
                 }
             }
@@ -1584,7 +1570,7 @@ public class BlockGrid : MonoBehaviour
 
     public List<Point> GetVaildDustManPoints()
     {
-        List<Point> items = new List<Point>();
+        List<Point> points = new List<Point>();
 
         for (int col = 0; col < Coordinate.width; col++)
         {
@@ -1592,30 +1578,30 @@ public class BlockGrid : MonoBehaviour
             {
                 if (layers[col, row] != null && layers[col, row].info.layerType == (int)LayerType.TRAP_INIT_DUST && IsExtantBlock(blocks[col, row]))
                 {
-                    items.Add(new Point(col, row));
+                    points.Add(new Point(col, row));
                 }
             }
         }
 
-        return items;
+        return points;
     }
 
     public List<LayerHandler> GetDustLayers()
     {
-        List<LayerHandler> layers = new List<LayerHandler>();
+        List<LayerHandler> dustLayers = new List<LayerHandler>();
 
         for (int col = 0; col < Coordinate.width; col++)
         {
             for (int row = 0; row < Coordinate.height; row++)
             {
-                if (this.layers[col, row] != null && this.layers[col, row].info.layerType == (int)LayerType.TRAP_DUST)
+                if (layers[col, row] != null && layers[col, row].info.layerType == (int)LayerType.TRAP_DUST)
                 {
-                    layers.Add(this.layers[col, row]);
+                    dustLayers.Add(layers[col, row]);
                 }
             }
         }
 
-        return layers;
+        return dustLayers;
     }
 
     public List<LayerHandler> ChangeTrapLayer()
@@ -1850,7 +1836,7 @@ public class BlockGrid : MonoBehaviour
                 // are re-created in place with their own rate.
                 if (IsExtantBlock(blocks[i, j]) && blocks[i, j].info.blockType == (int)BlockType.NORMAL && layers[i, j] != null && layers[i, j].info.layerType != (int)LayerType.CAGE && layers[i, j].info.layerType != (int)LayerType.CAGETRAP && layers[i, j].info.layerType != (int)LayerType.TRAP_DUST)
                 {
-                    blocks[i, j].info.blockColor = 0;
+                    blocks[i, j].info.blockColor = (int)BlockColor.RANDOM;
                     CreateBlock(blocks[i, j].parent, blocks[i, j].point, blocks[i, j].info, blocks[i, j].rate);
                 }
             }

@@ -96,13 +96,13 @@ public class BlockHandler : MonoBehaviour, IWidget, IHandlerBase
 		time += Time.deltaTime;
 		// Pieces whose blockType is 2 are pushed 3 units further toward the camera so they draw
 		// over their neighbours.
-		Vector3 random = (info.blockType == 2) ? Vector3.back * 3.0f : Vector3.zero;
+		Vector3 depthOffset = (info.blockType == (int)BlockType.SPECIAL) ? Vector3.back * 3.0f : Vector3.zero;
 		
 		Vector3 pos = gameObject.transform.localPosition;
 		pos.y += g * time;
 		// Lower rows sit slightly nearer the camera, 0.01 per row, so overlapping pieces keep a
 		// stable draw order.
-		pos.z = -0.5f - movePoint.y * 0.01f + random.z;
+		pos.z = -0.5f - movePoint.y * 0.01f + depthOffset.z;
 		gameObject.transform.localPosition = pos;
 
 		if (moveType == MoveDirectionType.DOWN)
@@ -111,9 +111,9 @@ public class BlockHandler : MonoBehaviour, IWidget, IHandlerBase
 			// from a large frame step is discarded.
 			if (Coordinate.PuzzleToWorld (new Point (movePoint.x, movePoint.y)).y > gameObject.transform.localPosition.y)
 			{
-				Vector3 potition = Coordinate.PuzzleToWorld (new Point (movePoint.x, movePoint.y))
-					+ Vector3.back * 0.5f + Vector3.back * (float)movePoint.y * 0.01f;
-				gameObject.transform.localPosition = potition + random;
+				Vector3 snapPosition = Coordinate.PuzzleToWorld (new Point (movePoint.x, movePoint.y))
+					+ Vector3.back * 0.5f + Vector3.back * movePoint.y * 0.01f;
+				gameObject.transform.localPosition = snapPosition + depthOffset;
 				// Clearing moveType ends the motion here and also releases the wait loop in
 				// CoStartMove.
 				moveType = MoveDirectionType.NONE;
@@ -126,9 +126,9 @@ public class BlockHandler : MonoBehaviour, IWidget, IHandlerBase
 		{
 			if (Coordinate.PuzzleToWorld (new Point (movePoint.x, movePoint.y)).y < gameObject.transform.localPosition.y)
 			{
-				Vector3 potition = Coordinate.PuzzleToWorld (new Point (movePoint.x, movePoint.y))
-					+ Vector3.back * 0.5f + Vector3.back * (float)movePoint.y * 0.01f;
-				gameObject.transform.localPosition = potition + random;
+				Vector3 snapPosition = Coordinate.PuzzleToWorld (new Point (movePoint.x, movePoint.y))
+					+ Vector3.back * 0.5f + Vector3.back * movePoint.y * 0.01f;
+				gameObject.transform.localPosition = snapPosition + depthOffset;
 				moveType = MoveDirectionType.NONE;
 				
 				BlockBounce(bounceOffset, 0.6f);
@@ -201,7 +201,7 @@ public class BlockHandler : MonoBehaviour, IWidget, IHandlerBase
 		}
 		
 		this.InitState ();
-		if (this.info.blockType == 1 ||
+		if (this.info.blockType == (int)BlockType.NORMAL ||
 			this.info.blockType == (int)BlockType.MONSTER ||
 			(this.info.blockType == (int)BlockType.MISSION && this.info.detailType == (int)BlockMission.TIMEBOMB) ||
 			(this.info.blockType == (int)BlockType.MISSION && this.info.detailType == (int)BlockMission.CHAMELEON) ||
@@ -221,7 +221,7 @@ public class BlockHandler : MonoBehaviour, IWidget, IHandlerBase
 		{
 			if (timebombText == null)
 			{
-				TimebombTextHandler _timebombText = Widget.Create<TimebombTextHandler> () as TimebombTextHandler;
+				TimebombTextHandler _timebombText = Widget.Create<TimebombTextHandler> ();
 				_timebombText.transform.parent = this.transform;
 				_timebombText.transform.localPosition = Vector3.zero + Vector3.back * offsetZ;
 				_timebombText.name = "time";
@@ -253,7 +253,7 @@ public class BlockHandler : MonoBehaviour, IWidget, IHandlerBase
 		{
 			if (brooch == null)
 			{
-				BroochHandler _brooch = Widget.Create<BroochHandler> () as BroochHandler;
+				BroochHandler _brooch = Widget.Create<BroochHandler> ();
 				_brooch.transform.parent = this.transform;
 				_brooch.transform.localPosition = Vector3.zero + Vector3.back * offsetZ;
 				_brooch.name = "brooch";
@@ -279,7 +279,7 @@ public class BlockHandler : MonoBehaviour, IWidget, IHandlerBase
 		{
 			if (chameleon == null)
 			{
-				ChameleonHandler _chameleon = Widget.Create<ChameleonHandler> () as ChameleonHandler;
+				ChameleonHandler _chameleon = Widget.Create<ChameleonHandler> ();
 				_chameleon.transform.parent = this.transform;
 				_chameleon.transform.localPosition = Vector3.zero + Vector3.back * offsetZ;
 				_chameleon.name = "chameleon";
@@ -308,7 +308,7 @@ public class BlockHandler : MonoBehaviour, IWidget, IHandlerBase
 		{
 			if (potion == null)
 			{
-				PotionHandler _potion = Widget.Create<PotionHandler> () as PotionHandler;
+				PotionHandler _potion = Widget.Create<PotionHandler> ();
 				_potion.transform.parent = this.transform;
 				_potion.transform.localPosition = Vector3.zero + Vector3.back * offsetZ;
 				_potion.name = "chameleon";
@@ -330,7 +330,7 @@ public class BlockHandler : MonoBehaviour, IWidget, IHandlerBase
 		{
 			if (silvercup == null)
 			{
-				SilvercupHandler _silvercup = Widget.Create<SilvercupHandler> () as SilvercupHandler;
+				SilvercupHandler _silvercup = Widget.Create<SilvercupHandler> ();
 				_silvercup.transform.parent = this.transform;
 				_silvercup.transform.localPosition = Vector3.zero + Vector3.back * offsetZ;
 				_silvercup.name = "chameleon";
@@ -530,7 +530,7 @@ public class BlockHandler : MonoBehaviour, IWidget, IHandlerBase
 			{
 				if (specialGlow == null)
 				{
-					SpecialGlowHandler _specialGlow = Widget.Create<SpecialGlowHandler>() as SpecialGlowHandler;
+					SpecialGlowHandler _specialGlow = Widget.Create<SpecialGlowHandler>();
 					_specialGlow.transform.parent = this.transform;
 					_specialGlow.transform.localPosition = Vector3.zero + Vector3.back * -1.0f;
 					_specialGlow.name = "specialGlow";

@@ -214,7 +214,7 @@ public class BlockSpriteName
     public static string GetStateName(BlockItem state, BlockInfo info)
     {
         // A state of 0 means no item, so the plain block colour is used.
-        if (state == 0)
+        if (state == BlockItem.NONE)
             return blockColorName[(BlockColor) info.blockColor];
         else if (state == BlockItem.COL || state == BlockItem.ROW)
             return string.Format("{0}{1}", blockColorName[(BlockColor) info.blockColor], "_line");

@@ -142,7 +142,6 @@ public class MatchPlaySceneHandler : MonoBehaviour,IGameScene,IHandlerBase
         SetItemCheck(UseItem.NONE);
 
         JewelBannerAnchor.SetBottomPosition(bottom);
-        bottom.transform.position = bottom.transform.position;
 
         var screen = JewelBannerAnchor.GetScreenSize();
         // Cell width from the screen width less a 0.6 margin, split over Coordinate.width columns.
@@ -164,13 +163,13 @@ public class MatchPlaySceneHandler : MonoBehaviour,IGameScene,IHandlerBase
 
         // Pick a random level. Until the daily tutorial has been marked as shown, level 0 is
         // always used instead, so the tutorial steps match a known board.
-        int num = UnityEngine.Random.Range(0, DataContainer<Data.Root>.Data.levelData.Length);
+        int levelIndex = UnityEngine.Random.Range(0, DataContainer<Data.Root>.Data.levelData.Length);
         if (PlayerPrefs.GetString("DAILY_TUTORIAL", "NONE").Equals("NONE"))
         {
-            num = 0;
+            levelIndex = 0;
         }
         
-        currentLevel = DataContainer<Data.Root>.Data.levelData [num];
+        currentLevel = DataContainer<Data.Root>.Data.levelData [levelIndex];
 
         SetCtrlPosition();
 
@@ -216,7 +215,7 @@ public class MatchPlaySceneHandler : MonoBehaviour,IGameScene,IHandlerBase
             {
                 // The index is x * Coordinate.width + y. This matches the grid layout only while
                 // width and height are equal.
-                if (currentLevel.layerInfo [x * Coordinate.width + y].layerType != 3)
+                if (currentLevel.layerInfo [x * Coordinate.width + y].layerType != (int)LayerType.SPACE)
                 {
                     if (x < minX) minX = x;
                     if (x > maxX) maxX = x;
@@ -226,18 +225,18 @@ public class MatchPlaySceneHandler : MonoBehaviour,IGameScene,IHandlerBase
             }
         }
 
-        int sizeX = maxX - minX + 1;
-        int sizeY = maxY - minY + 1;
+        int nX = maxX - minX + 1;
+        int nY = maxY - minY + 1;
 
         // x,y -> X,Y
-        float posX = -(minX * Coordinate.sizeX) + (Coordinate.width - sizeX) / 2f * Coordinate.sizeX;
-        float posY = -(minY * Coordinate.sizeY) + (Coordinate.height - sizeY) / 2f * Coordinate.sizeY;
+        float posX = -(minX * Coordinate.sizeX) + (Coordinate.width - nX) / 2f * Coordinate.sizeX;
+        float posY = -(minY * Coordinate.sizeY) + (Coordinate.height - nY) / 2f * Coordinate.sizeY;
 
         
         // Midpoint of the top and bottom markers, used as the vertical centre of the board.
-        float toldo = (topPoint.transform.position.y + bottomPoint.transform.position.y) / 2;
+        float positionY = (topPoint.transform.position.y + bottomPoint.transform.position.y) / 2;
         
-        puzzleCtrl.transform.localPosition = new Vector3(posX, posY, 0) + Vector3.up * toldo;
+        puzzleCtrl.transform.localPosition = new Vector3(posX, posY, 0) + Vector3.up * positionY;
     }
 
     void LoadLevel()
@@ -246,7 +245,7 @@ public class MatchPlaySceneHandler : MonoBehaviour,IGameScene,IHandlerBase
 
         // This must be read before the ribbon callback in Init sets the key, so the first run
         // loads in tutorial mode.
-        var isTutorial = PlayerPrefs.GetString("DAILY_TUTORIAL", "NONE").Equals("NONE") ? true : false;
+        var isTutorial = PlayerPrefs.GetString("DAILY_TUTORIAL", "NONE").Equals("NONE");
 
         puzzleCtrl.LoadLevel(currentLevel, (MatchLevelInfo)PlayerPrefs.GetInt("DAILYPUZZLE_CLEARLEVEL", 0), isTutorial);
     }
@@ -375,7 +374,7 @@ public class MatchPlaySceneHandler : MonoBehaviour,IGameScene,IHandlerBase
             var pos = itemRow.gameObject.transform.localPosition;
             pos.z = -10;
             itemRow.gameObject.transform.localPosition = pos;
-            itemBlackBg.gameObject.SetActive(true);;
+            itemBlackBg.gameObject.SetActive(true);
             
             TransformExt.SetLocalPositionZ(top.transform, 5);
             TransformExt.SetLocalPositionZ(bottom.transform, 5);
@@ -472,11 +471,11 @@ public class MatchPlaySceneHandler : MonoBehaviour,IGameScene,IHandlerBase
             
             Scene.QueuePopup("TutorialPopup", objs, (object _objs) =>
             {
-                object[] objs2 = (object[])_objs;
-                Point p = (Point)objs2[0];
+                object[] result = (object[])_objs;
+                Point p = (Point)result[0];
                 // The popup result is {touched point, skip flag}. Skipping ends the coroutine at
                 // the next loop pass.
-                isSkip = (bool)objs2[1];
+                isSkip = (bool)result[1];
 
                 if (!isSkip)
                 {

@@ -221,7 +221,6 @@ public class MatchPuzzleCtrl : MonoBehaviour
 
 	public void Byte2LayeredBoard()
 	{
-		int count = 0;
 		List<Point> masks = new List<Point>();
 
 		for (int i = 0; i < Coordinate.width; i++)
@@ -277,11 +276,11 @@ public class MatchPuzzleCtrl : MonoBehaviour
 	{
 		if (hintBlocksList.Count <= 0 || isTouchPress || touchBlocker) return;
 
-		List<BlockHandler> block = hintBlocksList[UnityEngine.Random.Range(0, hintBlocksList.Count)];
-		grid.StartHintAnimation(block);
-		for (int i = 0; i < block.Count; ++i)
+		List<BlockHandler> showHintBlocks = hintBlocksList[UnityEngine.Random.Range(0, hintBlocksList.Count)];
+		grid.StartHintAnimation(showHintBlocks);
+		for (int i = 0; i < showHintBlocks.Count; ++i)
 		{
-			block[i].StartHintAnimation();
+			showHintBlocks[i].StartHintAnimation();
 		}
 	}
 
@@ -572,26 +571,26 @@ public class MatchPuzzleCtrl : MonoBehaviour
 
 		for (int i = 0; i < hintBlocksList.Count; ++i)
 		{
-			List<BlockHandler> block = hintBlocksList[i];
+			List<BlockHandler> hintGroup = hintBlocksList[i];
 
-			// Only block[0] is checked, so each hint group is taken to hold blocks of one type.
-			if (block.Count >= 5
-				&& block[0].info.blockType == (int)MatchMania.BLOCK_TYPE.NORMAL)
+			// Only hintGroup[0] is checked, so each hint group is taken to hold blocks of one type.
+			if (hintGroup.Count >= 5
+				&& hintGroup[0].info.blockType == (int)MatchMania.BLOCK_TYPE.NORMAL)
 			{
-				score_block_lists.Add(block);
+				score_block_lists.Add(hintGroup);
 			}
-			else if (block[0].info.blockType == (int)MatchMania.BLOCK_TYPE.ITEM
-					&& block.Count >= 2)
+			else if (hintGroup[0].info.blockType == (int)MatchMania.BLOCK_TYPE.ITEM
+					&& hintGroup.Count >= 2)
 			{
-				score_item_lists.Add(block);
+				score_item_lists.Add(hintGroup);
 			}
-			else if (block[0].info.blockType == (int)MatchMania.BLOCK_TYPE.ITEM)
+			else if (hintGroup[0].info.blockType == (int)MatchMania.BLOCK_TYPE.ITEM)
 			{
-				item_lists.Add(block);
+				item_lists.Add(hintGroup);
 			}
 			else
 			{
-				normal_lists.Add(block);
+				normal_lists.Add(hintGroup);
 			}
 		}
 
@@ -778,7 +777,7 @@ public class MatchPuzzleCtrl : MonoBehaviour
 
 		// Detail types 8 and 9 are the extend items: every block of the touched block's colour
 		// turns into a rocket or bomb, and each of them is set off one after another.
-		if (touchBlock.info.detailType == 8 || touchBlock.info.detailType == 9)
+		if (touchBlock.info.detailType == (int)BlockItem.EXTENDCOLROW || touchBlock.info.detailType == (int)BlockItem.EXTENDBOMB)
 		{
 			Data.BlockInfo info = new Data.BlockInfo();
 			info.blockColor = touchBlock.info.blockColor;
@@ -1516,8 +1515,8 @@ public class MatchPuzzleCtrl : MonoBehaviour
 
 		for (int x = 0; x < Coordinate.width; ++x)
 		{
-			int position = 10;
-			int directionFlag = 0;
+			int startYPosition = 10;
+			int checkStartY = 0;
 
 			// A fixed wall stops the down refill: only cells below the lowest such wall, scanning
 			// from the bottom, are refilled from above.
@@ -1531,12 +1530,12 @@ public class MatchPuzzleCtrl : MonoBehaviour
 				if (grid.Blocks[x, y].info.blockType == (int)MatchMania.BLOCK_TYPE.WALL &&
 					grid.IsFixedBlock(grid.Blocks[x, y]))
 				{
-					directionFlag = y + 1;
+					checkStartY = y + 1;
 					break;
 				}
 			}
 
-			for (int y = directionFlag; y < Coordinate.height; ++y)
+			for (int y = checkStartY; y < Coordinate.height; ++y)
 			{
 				if (!grid.IsExtantBlock(grid.Blocks[x, y]) &&
 					grid.Layers[x, y] != null &&
@@ -1552,7 +1551,7 @@ public class MatchPuzzleCtrl : MonoBehaviour
 					grid.CreateBlock(gameObject, new Point(x, y), info, currentRate);
 					grid.Blocks[x, y].action = BlockAction.NONACTION;
 					grid.Blocks[x, y].transform.localPosition =
-						Coordinate.PuzzleToWorld(x, position) + Vector3.back * 0.5f;
+						Coordinate.PuzzleToWorld(x, startYPosition) + Vector3.back * 0.5f;
 
 					StartCoroutine(
 						grid.Blocks[x, y].CoStartMove(MoveDirectionType.DOWN,
@@ -1561,15 +1560,15 @@ public class MatchPuzzleCtrl : MonoBehaviour
 							++completeCount;
 						}));
 
-					++position;
+					++startYPosition;
 
 					downMoveList.Add(grid.Blocks[x, y]);
 					moveList.Add(grid.Blocks[x, y]);
 				}
 			}
 
-			position = -2;
-			directionFlag = Coordinate.height - 1;
+			startYPosition = -2;
+			checkStartY = Coordinate.height - 1;
 
 			for (int y = 0; y < Coordinate.height; ++y)
 			{
@@ -1581,12 +1580,12 @@ public class MatchPuzzleCtrl : MonoBehaviour
 				if (grid.Blocks[x, y].info.blockType == (int)MatchMania.BLOCK_TYPE.WALL &&
 					grid.IsFixedBlock(grid.Blocks[x, y]))
 				{
-					directionFlag = y - 1;
+					checkStartY = y - 1;
 					break;
 				}
 			}
 
-			for (int y = directionFlag; y >= 0; --y)
+			for (int y = checkStartY; y >= 0; --y)
 			{
 				if (!grid.IsExtantBlock(grid.Blocks[x, y]) &&
 					grid.Layers[x, y] != null &&
@@ -1602,7 +1601,7 @@ public class MatchPuzzleCtrl : MonoBehaviour
 					grid.CreateBlock(gameObject, new Point(x, y), info, currentRate);
 					grid.Blocks[x, y].action = BlockAction.NONACTION;
 					grid.Blocks[x, y].transform.localPosition =
-						Coordinate.PuzzleToWorld(x, position) + Vector3.back * 0.5f;
+						Coordinate.PuzzleToWorld(x, startYPosition) + Vector3.back * 0.5f;
 
 					StartCoroutine(
 						grid.Blocks[x, y].CoStartMove(MoveDirectionType.UP,
@@ -1611,7 +1610,7 @@ public class MatchPuzzleCtrl : MonoBehaviour
 							++completeCount;
 						}));
 
-					--position;
+					--startYPosition;
 
 					upMoveList.Add(grid.Blocks[x, y]);
 					moveList.Add(grid.Blocks[x, y]);

@@ -210,7 +210,6 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
 		// aos only..
 		JewelBannerAnchor.SetBottomPosition (bottom);
-		bottom.transform.position = bottom.transform.position;
 
 		Vector2 screenSize = JewelBannerAnchor.GetScreenSize();
 
@@ -414,29 +413,29 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
         // drill
         itemDrillCheck.SetActive(false);
-        Vector3 p = itemDrill.gameObject.transform.localPosition;
-        p.z = 0f;
-        itemDrill.gameObject.transform.localPosition = p;
+        Vector3 drillPos = itemDrill.gameObject.transform.localPosition;
+        drillPos.z = 0f;
+        itemDrill.gameObject.transform.localPosition = drillPos;
         // col
         itemColCheck.SetActive(false);
-        Vector3 p2 = itemCol.gameObject.transform.localPosition;
-        p2.z = 0f;
-        itemCol.gameObject.transform.localPosition = p2;
+        Vector3 colPos = itemCol.gameObject.transform.localPosition;
+        colPos.z = 0f;
+        itemCol.gameObject.transform.localPosition = colPos;
         // row
         itemRowCheck.SetActive(false);
-        Vector3 p3 = itemRow.gameObject.transform.localPosition;
-        p3.z = 0f;
-        itemRow.gameObject.transform.localPosition = p3;
+        Vector3 rowPos = itemRow.gameObject.transform.localPosition;
+        rowPos.z = 0f;
+        itemRow.gameObject.transform.localPosition = rowPos;
         // pop
         itemPopCheck.SetActive(false);
-        Vector3 p4 = itemPop.gameObject.transform.localPosition;
-        p4.z = 0f;
-        itemPop.gameObject.transform.localPosition = p4;
+        Vector3 popPos = itemPop.gameObject.transform.localPosition;
+        popPos.z = 0f;
+        itemPop.gameObject.transform.localPosition = popPos;
         // shuffle
         itemShuffleCheck.SetActive(false);
-        Vector3 p5 = itemShuffle.gameObject.transform.localPosition;
-        p5.z = 0f;
-        itemShuffle.gameObject.transform.localPosition = p5;
+        Vector3 shufflePos = itemShuffle.gameObject.transform.localPosition;
+        shufflePos.z = 0f;
+        itemShuffle.gameObject.transform.localPosition = shufflePos;
 
         top.transform.SetLocalPositionZ(-20f);
         bottom.transform.SetLocalPositionZ(-20f);
@@ -444,8 +443,8 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         if (item == UseItem.DRILL)
         {
             itemDrillCheck.SetActive(true);
-            p.z = -10f;
-            itemDrill.gameObject.transform.localPosition = p;
+            drillPos.z = -10f;
+            itemDrill.gameObject.transform.localPosition = drillPos;
 
             itemBlackBg.gameObject.SetActive(true);
             top.transform.SetLocalPositionZ(5f);
@@ -454,8 +453,8 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         else if (item == UseItem.COL)
         {
             itemColCheck.SetActive(true);
-            p2.z = -10f;
-            itemCol.gameObject.transform.localPosition = p2;
+            colPos.z = -10f;
+            itemCol.gameObject.transform.localPosition = colPos;
 
             itemBlackBg.gameObject.SetActive(true);
             top.transform.SetLocalPositionZ(5f);
@@ -464,8 +463,8 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         else if (item == UseItem.ROW)
         {
             itemRowCheck.SetActive(true);
-            p3.z = -10f;
-            itemRow.gameObject.transform.localPosition = p3;
+            rowPos.z = -10f;
+            itemRow.gameObject.transform.localPosition = rowPos;
 
             itemBlackBg.gameObject.SetActive(true);
             top.transform.SetLocalPositionZ(5f);
@@ -474,8 +473,8 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         else if (item == UseItem.POP)
         {
             itemPopCheck.SetActive(true);
-            p4.z = -10f;
-            itemPop.gameObject.transform.localPosition = p4;
+            popPos.z = -10f;
+            itemPop.gameObject.transform.localPosition = popPos;
 
             itemBlackBg.gameObject.SetActive(true);
             top.transform.SetLocalPositionZ(5f);
@@ -484,8 +483,8 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         else if (item == UseItem.SHUFFLE)
         {
             itemShuffleCheck.SetActive(true);
-            p5.z = -10f;
-            itemShuffle.gameObject.transform.localPosition = p5;
+            shufflePos.z = -10f;
+            itemShuffle.gameObject.transform.localPosition = shufflePos;
 
             itemBlackBg.gameObject.SetActive(true);
             top.transform.SetLocalPositionZ(5f);
@@ -553,10 +552,10 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
             Scene.QueuePopup("TutorialPopup", objs, (_objs) =>
             {
-                object[] o = _objs as object[];
+                object[] result = _objs as object[];
 
-                Point point = (Point)o[0];
-                isSkip = (bool)o[1];
+                Point point = (Point)result[0];
+                isSkip = (bool)result[1];
                 
                 if (!isSkip)
                 {
@@ -724,7 +723,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
             Scene.QueuePopup("HavingFunPopup", null, (rateType) =>
             {
-                if ((int)(RateType)rateType == (int)RateType.REALLY)
+                if ((RateType)rateType == RateType.REALLY)
                 {
                     Scene.QueuePopup("RatePopup", null, (close) =>
                     {
@@ -746,7 +745,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 
     void OnCloseClearNext(ClearType type)
     {
-        if ((int)type == (int)ClearType.Next)
+        if (type == ClearType.Next)
         {
             // 다음 레벨이 있다면..
 

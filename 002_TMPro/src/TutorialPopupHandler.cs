@@ -68,7 +68,7 @@ public class TutorialPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
         LocaleManager.SetFont(btnText);
         // Tutorial 6 on a block-type step with block type 3 keeps going after this tap, so the
         // button reads "next" and not "done". The first daily step does the same.
-        if (tutorial.num == 6 && tutorial.tutorialType == TutorialType.BLOCKTYPE && ((BlockInfo[])tutorial.obj)[0].blockType == 3) {
+        if (tutorial.num == 6 && tutorial.tutorialType == TutorialType.BLOCKTYPE && ((BlockInfo[])tutorial.obj)[0].blockType == (int)BlockType.SINKER) {
             btnText.text = string.Format("{0}", LocaleManager.GetString("m_next"));
         } else if (tutorial.num == -1 && index == 0) {
             btnText.text = string.Format("{0}", LocaleManager.GetString("m_next"));
@@ -164,11 +164,11 @@ public class TutorialPopupHandler : MonoBehaviour, IPopupWnd, IHandlerBase
 
             // 블럭인 경우에만 화살표 설정
             BlockInfo blockInfo = ((BlockInfo[])tutorial.obj)[0];
-            if (blockInfo.blockType == 3) {
+            if (blockInfo.blockType == (int)BlockType.SINKER) {
                 DirectionType direction = DirectionType.DOWN;
                 // Only these detail types of block type 3 get upward arrows. All others point
                 // down.
-                if (blockInfo.detailType == 2 || blockInfo.detailType == 3 || blockInfo.detailType == 6 || blockInfo.detailType == 7)
+                if (blockInfo.detailType == (int)BlockSinker.CROWN_UP || blockInfo.detailType == (int)BlockSinker.KEY_UP || blockInfo.detailType == (int)BlockSinker.PENDANT_UP || blockInfo.detailType == (int)BlockSinker.RING_UP)
                 {
                     direction = DirectionType.UP;
                 }
