@@ -167,10 +167,10 @@ public static class BlockAnimation
 		effect.Play(localScale, delay);
 
 		// This second effect marks the target end of the beam and uses the same delay.
-		CubeBallCrashHandler effect1 = Widget.Create<CubeBallCrashHandler>();
-		effect1.transform.position = targetPos + Vector3.back * 9;		
-		effect1.name = "cubeBallAnimation";
-		effect1.Play(delay);
+		CubeBallCrashHandler ballEffect = Widget.Create<CubeBallCrashHandler>();
+		ballEffect.transform.position = targetPos + Vector3.back * 9;		
+		ballEffect.name = "cubeBallAnimation";
+		ballEffect.Play(delay);
 	}
 
 	public static void PouchCrash(Vector3 position, GameObject pouch)

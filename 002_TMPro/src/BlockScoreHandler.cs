@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using PriveLio.Diagnostics;
 using Data;
 using Holoville.HOTween;
@@ -24,7 +23,7 @@ public class BlockScoreHandler : MonoBehaviour, IWidget, IHandlerBase
 		this.gameObject.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 		Sequence sequence = new Sequence(new SequenceParms().OnComplete(delegate
         {
-            Debugger.Assert((UnityEngine.Object)this != (UnityEngine.Object)null, "BubbleScoreHandler  == null");
+            Debugger.Assert(this != null, "BubbleScoreHandler  == null");
             // The object may already be destroyed when the sequence ends, for example on a scene
             // change. Unity's null check covers that case.
             if (this != null)

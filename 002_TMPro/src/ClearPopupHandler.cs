@@ -191,7 +191,7 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd
 		}
 		
 		Vector3 v = missionRoot.transform.localPosition;
-		missionRoot.transform.localPosition = new Vector3((float)(4 - level.missionInfo.Length), v.y, v.z);
+		missionRoot.transform.localPosition = new Vector3(4 - level.missionInfo.Length, v.y, v.z);
 	}
 
 	private void OnClickNext()

@@ -25,9 +25,9 @@ public class DirectionHandler : MonoBehaviour, IWidget {
 		up.SetActive(false);
 		down.SetActive(false);
 
-		if (info.directionType == 1) {
+		if (info.directionType == (int)DirectionType.UP) {
 			up.SetActive(true);
-		} else if (info.directionType == 0) { 
+		} else if (info.directionType == (int)DirectionType.DOWN) { 
 			down.SetActive(true);
 		}
 	}

@@ -24,13 +24,9 @@ public class EditCtrl : MonoBehaviour {
 
 	void Update(){		
 		if (Input.GetKey (KeyCode.Mouse0)) {
-			Vector3 mousePos = Vector3.zero;
-			mousePos = Input.mousePosition;
-			OnMouseLeftDrag (mousePos);
+			OnMouseLeftDrag (Input.mousePosition);
 		} else if (Input.GetKey (KeyCode.Mouse1)) {
-			Vector3 mousePos = Vector3.zero;
-			mousePos = Input.mousePosition;
-			OnMouseRightDrag (mousePos);
+			OnMouseRightDrag (Input.mousePosition);
 		}
 	}
 

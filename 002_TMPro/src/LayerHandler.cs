@@ -40,7 +40,7 @@ public class LayerHandler : MonoBehaviour, IWidget {
 				upperSpine = null;
 			}
 
-		} else if (info.layerType == 6) {
+		} else if (info.layerType == (int)LayerType.TRAP_DUST) {
 			if (upper != null) {
 				Destroy(upper.gameObject);
 				upper = null;

@@ -12,7 +12,7 @@ public class LayerSpineHandler : MonoBehaviour, IWidget {
 	/// </summary>
 	public void SetData(Data.LayerInfo _info)
 	{
-		if (_info.layerType == 6) {
+		if (_info.layerType == (int)LayerType.TRAP_DUST) {
 			if (dustSpine == null) {
 				DustPoolHandler item = BMPool.GetItem<DustPoolHandler>("DustPool");
 				item.transform.parent = this.transform;

@@ -24,37 +24,37 @@ public class MagicpotLogic
 	/// </summary>
 	private static MagicpotRate[] easy = 
 	{
-		new MagicpotRate (new BlockInfo(2, 1), 30),
-		new MagicpotRate (new BlockInfo(2, 2), 30),
-		new MagicpotRate (new BlockInfo(2, 3), 40),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.ITEM, (int)BlockItem.COL), 30),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.ITEM, (int)BlockItem.ROW), 30),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.ITEM, (int)BlockItem.BOMB), 40),
 	};
 
 	private static MagicpotRate[] normal = 
 	{
-		new MagicpotRate (new BlockInfo(2, 1), 5),
-		new MagicpotRate (new BlockInfo(2, 2), 5),
-		new MagicpotRate (new BlockInfo(2, 3), 10),
-		new MagicpotRate (new BlockInfo(4, 3), 15),
-		new MagicpotRate (new BlockInfo(4, 1), 10),
-		new MagicpotRate (new BlockInfo(4, 11), 15),
-		new MagicpotRate (new BlockInfo(4, 0), 10),
-		new MagicpotRate (new BlockInfo(4, 4, 13), 10),
-		new MagicpotRate (new BlockInfo(1, 0), 10),
-		new MagicpotRate (new BlockInfo(4, 2), 10),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.ITEM, (int)BlockItem.COL), 5),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.ITEM, (int)BlockItem.ROW), 5),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.ITEM, (int)BlockItem.BOMB), 10),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.ICE), 15),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.STONESLAB), 10),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.MAGICSTONE), 15),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.MAGICBALL), 10),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.TIMEBOMB, 13), 10),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.COLOR, 0), 10),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.CRYSTAL), 10),
 	};
 
 	private static MagicpotRate[] hard = 
 	{
-		new MagicpotRate (new BlockInfo(2, 1), 5),
-		new MagicpotRate (new BlockInfo(2, 2), 5),
-		new MagicpotRate (new BlockInfo(2, 3), 5),
-		new MagicpotRate (new BlockInfo(4, 3), 15),
-		new MagicpotRate (new BlockInfo(4, 1), 10),
-		new MagicpotRate (new BlockInfo(4, 11), 20),
-		new MagicpotRate (new BlockInfo(4, 0), 5),
-		new MagicpotRate (new BlockInfo(4, 4, 13), 10),
-		new MagicpotRate (new BlockInfo(1, 0), 10),
-		new MagicpotRate (new BlockInfo(4, 2), 15),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.ITEM, (int)BlockItem.COL), 5),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.ITEM, (int)BlockItem.ROW), 5),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.ITEM, (int)BlockItem.BOMB), 5),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.ICE), 15),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.STONESLAB), 10),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.MAGICSTONE), 20),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.MAGICBALL), 5),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.TIMEBOMB, 13), 10),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.COLOR, 0), 10),
+		new MagicpotRate (new BlockInfo((int)BaseBlockType.BLOCKER, (int)BlockBlocker.CRYSTAL), 15),
 	};
 
 	/// <summary>

@@ -6,10 +6,8 @@ using UnityEngine;
 public static class MatchInfo {
 
 	public static int GetTurnCount( MatchLevelInfo levelInfo = MatchLevelInfo.EASY ) {
-		int result = 0 ;
 		// The upper bound is exclusive, so this gives 6 to 9 turns. Difficulty does not change it.
-		result = UnityEngine.Random.Range( 6, 10 );
-		return result ;
+		return UnityEngine.Random.Range( 6, 10 );
 	}
 
 	public static int[] GetBlockRate( MatchLevelInfo levelInfo = MatchLevelInfo.EASY ) {
@@ -50,16 +48,13 @@ public static class MatchInfo {
 			case MatchLevelInfo.EASY : {
 				// Range(int,int) excludes its maximum, so EASY gives 45–55, NORMAL 50–65 and HARD
 				// 60–80.
-				float rate = UnityEngine.Random.Range( 45, 56 );
-				return (int)rate ;
+				return UnityEngine.Random.Range( 45, 56 );
 			}
 			case MatchLevelInfo.NORMAL : {
-				float rate = UnityEngine.Random.Range( 50, 66 );
-				return (int)rate ;
+				return UnityEngine.Random.Range( 50, 66 );
 			}
 			case MatchLevelInfo.HARD : {
-				float rate = UnityEngine.Random.Range( 60, 81 );
-				return (int)rate ;
+				return UnityEngine.Random.Range( 60, 81 );
 			}
 		}
 		return 50 ;

@@ -20,29 +20,29 @@ public class MissionIconHandler : MonoBehaviour, IWidget {
 
 		sprite.spriteName = BlockSpriteName.GetMissionName(missionInfo);
 
-		if (missionInfo.missionType == 1) {
+		if (missionInfo.missionType == (int)BaseMissionType.BLOCK) {
 			// Only mission type 1 with type 4 adds an extra child: detailType 5 gets a brooch and
 			// detailType 7 gets a chameleon.
-			if (missionInfo.type == 4 && missionInfo.detailType == 5) {
-				BroochHandler layer = Widget.Create<BroochHandler>();
-				layer.transform.parent = this.transform;
-				layer.transform.localPosition = Vector3.zero + Vector3.back * 0.1f;
-				layer.name = "brooch";
-				layer.transform.localScale = Vector3.one;
+			if (missionInfo.type == (int)BaseBlockType.BLOCKER && missionInfo.detailType == (int)BlockMission.BROOCH) {
+				BroochHandler broochIcon = Widget.Create<BroochHandler>();
+				broochIcon.transform.parent = this.transform;
+				broochIcon.transform.localPosition = Vector3.zero + Vector3.back * 0.1f;
+				broochIcon.name = "brooch";
+				broochIcon.transform.localScale = Vector3.one;
 
-				brooch = layer;
+				brooch = broochIcon;
 				brooch.SetData(missionInfo.blockLife);
 				brooch.SetFullColor();
 			}
 
-			if (missionInfo.type == 4 && missionInfo.detailType == 7) {
-				ChameleonHandler layer = Widget.Create<ChameleonHandler>();
-				layer.transform.parent = this.transform;
-				layer.transform.localPosition = Vector3.zero + Vector3.back * 0.1f;
-				layer.name = "chameleon";
-				layer.transform.localScale = Vector3.one;
+			if (missionInfo.type == (int)BaseBlockType.BLOCKER && missionInfo.detailType == (int)BlockMission.CHAMELEON) {
+				ChameleonHandler chameleonIcon = Widget.Create<ChameleonHandler>();
+				chameleonIcon.transform.parent = this.transform;
+				chameleonIcon.transform.localPosition = Vector3.zero + Vector3.back * 0.1f;
+				chameleonIcon.name = "chameleon";
+				chameleonIcon.transform.localScale = Vector3.one;
 
-				chameleon = layer;
+				chameleon = chameleonIcon;
 			}
 		}
 	}

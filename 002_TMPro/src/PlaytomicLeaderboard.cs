@@ -350,28 +350,28 @@ public class PlaytomicLeaderboard : SingletonMonoBehaviour<PlaytomicLeaderboard>
 
 	public void SyncGameDataInfo(List<PlayerScore> scores) {
 		if (scores.Count > 0) {
-			Data.GameData tutorial = DataContainer<Data.Root>.Data.gamedata;
+			Data.GameData gameData = DataContainer<Data.Root>.Data.gamedata;
 
 			if (scores [0].fields.ContainsKey ("firerocketCount")) {
-				tutorial.record.firerocketCount = System.Convert.ToInt32 (scores [0].fields ["firerocketCount"]);
+				gameData.record.firerocketCount = System.Convert.ToInt32 (scores [0].fields ["firerocketCount"]);
 			}
 			if (scores [0].fields.ContainsKey ("bombCount")) {
-				tutorial.record.bombCount = System.Convert.ToInt32 (scores [0].fields ["bombCount"]);
+				gameData.record.bombCount = System.Convert.ToInt32 (scores [0].fields ["bombCount"]);
 			}
 			if (scores [0].fields.ContainsKey ("cubeCount")) {
-				tutorial.record.cubeCount = System.Convert.ToInt32 (scores [0].fields ["cubeCount"]);
+				gameData.record.cubeCount = System.Convert.ToInt32 (scores [0].fields ["cubeCount"]);
 			}
 			if (scores [0].fields.ContainsKey ("treasureCount")) {
-				tutorial.record.treasureCount = System.Convert.ToInt32 (scores [0].fields ["treasureCount"]);
+				gameData.record.treasureCount = System.Convert.ToInt32 (scores [0].fields ["treasureCount"]);
 			}
 			if (scores [0].fields.ContainsKey ("potionCount")) {
-				tutorial.record.potionCount = System.Convert.ToInt32 (scores [0].fields ["potionCount"]);
+				gameData.record.potionCount = System.Convert.ToInt32 (scores [0].fields ["potionCount"]);
 			}
 			if (scores [0].fields.ContainsKey ("shufflerCount")) {
-				tutorial.record.shufflerCount = System.Convert.ToInt32 (scores [0].fields ["shufflerCount"]);
+				gameData.record.shufflerCount = System.Convert.ToInt32 (scores [0].fields ["shufflerCount"]);
 			}
 
-			tutorial.SaveContext ();		
+			gameData.SaveContext ();		
 		}
 	}
 }

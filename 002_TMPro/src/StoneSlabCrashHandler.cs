@@ -24,10 +24,8 @@ public class StoneSlabCrashHandler : MonoBehaviour, IWidget
             yield break;
         }
 
-        ParticleSystem particle;
         // life indexes the array directly, so it must be below particles.Length.
-        particle = particles[life];
-        particle.Play();
+        particles[life].Play();
      
         BMSoundHelper.Play("stoneslab", false, 1f);
 

@@ -19,15 +19,13 @@ public class TimeBombCrashHandler : MonoBehaviour, IWidget
     IEnumerator StartAnimation(BlockColor _color)
     {
         // Colours at or below zero play nothing, and the object is not destroyed.
-        if (_color <= 0)
+        if (_color <= BlockColor.NONE)
         {
             yield break;
         }
 
-        ParticleSystem particle;
         // Colour 1 maps to particles[0], so the array needs one entry per colour from 1 upward.
-        particle = particles[(int)_color - 1];
-        particle.Play();
+        particles[(int)_color - 1].Play();
 
         yield return new WaitForSeconds(1.5f);
         Debugger.Assert(this != null, "TimeBombCrashHandler == null");

@@ -4,7 +4,7 @@
 /// </summary>
 public class TutorialDaily{
     public static TutorialInfo.Tutorial[] tutorials = {
-        new TutorialInfo.Tutorial(-1, 0, "Mevil is trying to steal the jewels!\nClear all Mevil's bubble and save the jewels!", false, TouchType.BUTTON, TutorialType.LAYERTYPE ,-5.0f, new Data.LayerInfo[]{new Data.LayerInfo(7)}),
-        new TutorialInfo.Tutorial(-1, 0, "If all jewels captured in Mevil's bubble,\nMevil takes all jewels.", false, TouchType.BUTTON, TutorialType.LAYERTYPE ,-5.0f, new Data.LayerInfo[]{new Data.LayerInfo(7)}),
+        new TutorialInfo.Tutorial(-1, 0, "Mevil is trying to steal the jewels!\nClear all Mevil's bubble and save the jewels!", false, TouchType.BUTTON, TutorialType.LAYERTYPE ,-5.0f, new Data.LayerInfo[]{new Data.LayerInfo((int)MatchMania.LAYER_TYPE.JAM)}),
+        new TutorialInfo.Tutorial(-1, 0, "If all jewels captured in Mevil's bubble,\nMevil takes all jewels.", false, TouchType.BUTTON, TutorialType.LAYERTYPE ,-5.0f, new Data.LayerInfo[]{new Data.LayerInfo((int)MatchMania.LAYER_TYPE.JAM)}),
     };
 }

@@ -1,5 +1,5 @@
 // Level editor names for BlockInfo.blockLife values: breaks on the first hit.
-public static class blockLifeType
+public enum blockLifeType
 {
-    public const int NoCrack = 0;
+    NoCrack = 0
 }
