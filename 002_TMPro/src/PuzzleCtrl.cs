@@ -179,7 +179,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                 {
                     // layerType 3 cells are skipped here as holes, so the arrow lands on the
                     // topmost playable cell of the column.
-                    if (isSink == false && currentLevel.layerInfo[x * Coordinate.width + y].layerType != 3) 
+                    if (isSink == false && currentLevel.layerInfo[x * Coordinate.width + y].layerType != (int)LayerType.NONE) 
                     {
                         grid.CreateLayer(new Point(x, y), currentLevel.layerInfo[x * Coordinate.width + y], direction);
                         isSink = true;
@@ -201,7 +201,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                 // playable cell at the opposite end from the DOWN case.
                 for (int y = Coordinate.height - 1; y >= 0; y--) 
                 {
-                    if (isSink == false && currentLevel.layerInfo[x * Coordinate.width + y].layerType != 3) 
+                    if (isSink == false && currentLevel.layerInfo[x * Coordinate.width + y].layerType != (int)LayerType.NONE) 
                     {
                         grid.CreateLayer(new Point(x, y), currentLevel.layerInfo[x * Coordinate.width + y], direction);
                         isSink = true;
@@ -227,7 +227,7 @@ public partial class PuzzleCtrl : MonoBehaviour
             for (int y = 0; y < Coordinate.height; y++)
             {
                 // Only cells whose layer is not type 3 are part of the visible board shape.
-                if (currentLevel.layerInfo[x * Coordinate.width + y].layerType != 3)
+                if (currentLevel.layerInfo[x * Coordinate.width + y].layerType != (int)LayerType.NONE)
                 {
                     validPoints.Add(new Point(x, y));
                 }
@@ -308,10 +308,10 @@ public partial class PuzzleCtrl : MonoBehaviour
                 if (grid.Layers[x, y] == null)
                     continue;
 
-                if (grid.Layers[x, y].info.layerType == 3 || grid.Layers[x, y].info.layerType == 2)
+                if (grid.Layers[x, y].info.layerType == (int)LayerType.NONE || grid.Layers[x, y].info.layerType == (int)LayerType.CAGE)
                     continue;
 
-                if (currentLevel.blockInfo[x * Coordinate.width + y].blockType == 1 && currentLevel.blockInfo[x * Coordinate.width + y].blockColor == 0)
+                if (currentLevel.blockInfo[x * Coordinate.width + y].blockType == (int)BlockType.NORMAL && currentLevel.blockInfo[x * Coordinate.width + y].blockColor == 0)
                 {
                     checkVaildBlocks.Add(grid.Blocks[x, y]);
                 }
@@ -327,21 +327,21 @@ public partial class PuzzleCtrl : MonoBehaviour
                 Debugger.Assert(checkVaildBlocks.Count > 0, "checkVaildBlocks.Count <= 0 : Level - " + (currentLevel.stage + 1));
 
                 int _index = UnityEngine.Random.Range(0, checkVaildBlocks.Count);
-                checkVaildBlocks[_index].info.blockType = 2;
+                checkVaildBlocks[_index].info.blockType = (int)BlockType.ITEM;
 
                 // Booster slot 0 becomes a random column or row item (detail 1 or 2). Slot 1
                 // becomes detail 3 and slot 2 becomes detail 4.
                 if (i == 0)
                 {
-                    checkVaildBlocks[_index].info.detailType = (int)UnityEngine.Random.Range(0, 2) == 0 ? 1 : 2;
+                    checkVaildBlocks[_index].info.detailType = UnityEngine.Random.Range(0, 2) == 0 ? (int)BlockItem.COL : (int)BlockItem.ROW;
                 }
                 else if (i == 1)
                 {
-                    checkVaildBlocks[_index].info.detailType = 3;
+                    checkVaildBlocks[_index].info.detailType = (int)BlockItem.BOMB;
                 }
                 else
                 {
-                    checkVaildBlocks[_index].info.detailType = 4;
+                    checkVaildBlocks[_index].info.detailType = (int)BlockItem.POP;
                 }
 
 
@@ -458,19 +458,19 @@ public partial class PuzzleCtrl : MonoBehaviour
 
         // 일반 매치
         if (useItem == UseItem.NONE && grid.IsVaildNormalTouchBlock(touchBlock.info)
-            && (grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == 0 || grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == 1 || grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == 5)) 
+            && (grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == 0 || grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == 1 || grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == (int)LayerType.SLICETRAP)) 
         {
             // Only the matching coroutine that applies sets vaildTouch. If none does, the tap is
             // treated as invalid and the block shakes.
             yield return StartCoroutine(CoNormalMatch(touchBlock));
         }
         // 보석 부스터 (컴포지션)
-        else if (useItem == UseItem.NONE && touchBlock.info.blockType == 2 && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != 2 && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != 4 && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != 6) 
+        else if (useItem == UseItem.NONE && touchBlock.info.blockType == (int)BlockType.ITEM && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != (int)LayerType.CAGE && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != (int)LayerType.CAGETRAP && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != (int)LayerType.TRAP_DUST) 
         {
             yield return StartCoroutine(CoComposesItemMatch(touchBlock));
         }
         // 게임에서 구입해서 쓰는 아이템
-        else if (useItem != UseItem.NONE && IsVaildItem(touchBlock) && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != 4 && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != 6) 
+        else if (useItem != UseItem.NONE && IsVaildItem(touchBlock) && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != (int)LayerType.CAGETRAP && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != (int)LayerType.TRAP_DUST) 
         {
             if (onUseItem != null)
                 onUseItem(useItem, true);
@@ -479,7 +479,7 @@ public partial class PuzzleCtrl : MonoBehaviour
             yield return StartCoroutine(CoNormalItemMatch(touchBlock));
         }
         // 보석 레인보우 (컴포지션)
-        else if (useItem == UseItem.NONE && touchBlock.info.blockType == 6 && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != 2 && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != 4 && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != 6) 
+        else if (useItem == UseItem.NONE && touchBlock.info.blockType == (int)BlockType.COMBINATION && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != (int)LayerType.CAGE && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != (int)LayerType.CAGETRAP && grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType != (int)LayerType.TRAP_DUST) 
         {
             yield return StartCoroutine(CoComposesCombination(touchBlock));
         }
@@ -646,9 +646,9 @@ public partial class PuzzleCtrl : MonoBehaviour
             {
                 // Layer types 2, 4 and 6 shake the layer rather than the block, because the layer
                 // is what blocks the tap.
-                if (grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == 2
-                    || grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == 4
-                    || grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == 6)
+                if (grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == (int)LayerType.CAGE
+                    || grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == (int)LayerType.CAGETRAP
+                    || grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == (int)LayerType.TRAP_DUST)
                 {
                     grid.Layers[touchBlock.point.x, touchBlock.point.y].gameObject.ShakeRot(0.5f, 30);
                     BMSoundHelper.Play("wrong");
@@ -730,7 +730,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                 }
                 else if (matchBlocks.Count >= 5) 
                 {
-                    matchItem = (BlockItem)(UnityEngine.Random.Range(0, 2) == 0 ? (int)BlockItem.COL : (int)BlockItem.ROW);
+                    matchItem = UnityEngine.Random.Range(0, 2) == 0 ? BlockItem.COL : BlockItem.ROW;
                     DataContainer<Data.Root>.Data.gamedata.record.firerocketCount++;
                     DataContainer<Data.Root>.Data.gamedata.SaveContext();
 
@@ -759,7 +759,7 @@ public partial class PuzzleCtrl : MonoBehaviour
 
                 Point createPoint = touchBlock.point;
                 Data.BlockInfo info = new Data.BlockInfo();
-                info.blockType = 2;
+                info.blockType = (int)BlockType.ITEM;
                 info.detailType = (int)matchItem;
                 // The new item takes the group's colour. It is read from the first matched gem
                 // before any of them are destroyed.
@@ -769,7 +769,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                 {
                     // Brooches (type 4, detail 5) only take the group colour. They are destroyed
                     // once SetBroochColor returns true.
-                    if (matchBlocks[i].info.blockType == 4 && matchBlocks[i].info.detailType == 5) 
+                    if (matchBlocks[i].info.blockType == (int)BlockType.OBJECT && matchBlocks[i].info.detailType == (int)BlockBlocker.BROOCH) 
                     {
                         if (matchBlocks[i].SetBroochColor((BlockColor)matchBlocks[0].info.blockColor) == true) 
                         {
@@ -777,7 +777,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                             DestoryBlock(matchBlocks[i]);
                         }
                     }
-                    else if (matchBlocks[i].info.blockType == 4 && matchBlocks[i].info.detailType == 13)
+                    else if (matchBlocks[i].info.blockType == (int)BlockType.OBJECT && matchBlocks[i].info.detailType == (int)BlockBlocker.QUARTZ)
                     {
                         matchBlocks[i].info.blockColor = matchBlocks[0].info.blockColor;
                         CrushAnimation(matchBlocks[i]);
@@ -804,7 +804,7 @@ public partial class PuzzleCtrl : MonoBehaviour
 
                 for (int i = 0; i < matchBlocks.Count; i++)
                 {
-                    if (matchBlocks[i].info.blockType == 4 && matchBlocks[i].info.detailType == 5)
+                    if (matchBlocks[i].info.blockType == (int)BlockType.OBJECT && matchBlocks[i].info.detailType == (int)BlockBlocker.BROOCH)
                     {
                         if (matchBlocks[i].SetBroochColor((BlockColor)matchBlocks[0].info.blockColor) == true)
                         {
@@ -812,7 +812,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                             DestoryBlock(matchBlocks[i]);
                         }
                     }
-                    else if (matchBlocks[i].info.blockType == 4 && matchBlocks[i].info.detailType == 13)
+                    else if (matchBlocks[i].info.blockType == (int)BlockType.OBJECT && matchBlocks[i].info.detailType == (int)BlockBlocker.QUARTZ)
                     {
                         matchBlocks[i].info.blockColor = matchBlocks[0].info.blockColor;
                         CrushAnimation(matchBlocks[i]);
@@ -845,11 +845,11 @@ public partial class PuzzleCtrl : MonoBehaviour
 
         // Details 8 and 9 spread first. Every block of the item's colour is turned into an item,
         // and then each one is blasted.
-        if (touchBlock.info.detailType == 8 || touchBlock.info.detailType == 9)
+        if (touchBlock.info.detailType == (int)BlockItem.EXTENDCOLROW || touchBlock.info.detailType == (int)BlockItem.EXTENDBOMB)
         {
             // 스킬 선점 진동 폭탄 
             Data.BlockInfo _info = new Data.BlockInfo();
-            _info.blockColor = (int)touchBlock.info.blockColor;
+            _info.blockColor = touchBlock.info.blockColor;
             List<BlockHandler> blockTypeLists = grid.GetPopTargetBlockLists(_info);
 
             for (int i = 0; i < blockTypeLists.Count; i++)
@@ -870,7 +870,7 @@ public partial class PuzzleCtrl : MonoBehaviour
             // 미션 체크
             for (int i = 0; i < currentLevel.missionInfo.Length; i++)
             {
-                if (missions[i].missionInfo.missionType == 1 && touchBlock != null)
+                if (missions[i].missionInfo.missionType == (int)BaseMissionType.BLOCK && touchBlock != null)
                 {
                     missions[i].UpdateMission(touchBlock.info, touchBlock.gameObject, Vector3.zero);
                 }
@@ -902,7 +902,7 @@ public partial class PuzzleCtrl : MonoBehaviour
         // 미션 체크
         for (int i = 0; i < currentLevel.missionInfo.Length; i++)
         {
-            if (missions[i].missionInfo.missionType == 1 && extendBlock != null)
+            if (missions[i].missionInfo.missionType == (int)BaseMissionType.BLOCK && extendBlock != null)
             {
                 missions[i].UpdateMission(extendBlock.info, extendBlock.gameObject, Vector3.zero);
             }
@@ -923,7 +923,7 @@ public partial class PuzzleCtrl : MonoBehaviour
         }
 
         BMSoundHelper.Play("specialshow");
-        extendBlock.info.blockType = 2;
+        extendBlock.info.blockType = (int)BlockType.ITEM;
         extendBlock.info.blockLife = 0;
 
         if (item == BlockItem.EXTENDCOLROW)
@@ -937,7 +937,7 @@ public partial class PuzzleCtrl : MonoBehaviour
 
         grid.CreateBlock(extendBlock.parent, extendBlock.point, extendBlock.info, extendBlock.rate);
         // A converted block under a cage breaks the cage at once.
-        if (grid.Layers[extendBlock.point.x, extendBlock.point.y].info.layerType == 2)
+        if (grid.Layers[extendBlock.point.x, extendBlock.point.y].info.layerType == (int)LayerType.CAGE)
         {
             Data.BlockInfo _exInfo = new Data.BlockInfo();
             _exInfo.blockType = extendBlock.info.blockType;
@@ -967,7 +967,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                 }
 
                 // Only detail 8 and 9 results are rebuilt, to show the upgraded item.
-                if (itemComposes[0].info.detailType == 8 || itemComposes[0].info.detailType == 9)
+                if (itemComposes[0].info.detailType == (int)BlockItem.EXTENDCOLROW || itemComposes[0].info.detailType == (int)BlockItem.EXTENDBOMB)
                 {
                     grid.CreateBlock(itemComposes[0].parent, itemComposes[0].point, itemComposes[0].info, itemComposes[0].rate);
                 }
@@ -1024,7 +1024,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                     getItemMatchBlock = grid.GetUseItemMatchBlock(itemBlocks[i], useItem);
                     // When a bought item hits an item block outside a cage, that item is queued as
                     // well, so it goes off in turn.
-                    if (getItemMatchBlock[0].info.blockType == 2 && grid.Layers[getItemMatchBlock[0].point.x, getItemMatchBlock[0].point.y].info.layerType != 2)
+                    if (getItemMatchBlock[0].info.blockType == (int)BlockType.ITEM && grid.Layers[getItemMatchBlock[0].point.x, getItemMatchBlock[0].point.y].info.layerType != (int)LayerType.CAGE)
                     {
                         itemBlocks.Add(getItemMatchBlock[0]);
                     }
@@ -1040,15 +1040,15 @@ public partial class PuzzleCtrl : MonoBehaviour
                     {
                         matchBlocks.Add(getItemMatchBlock[j]);
                     }
-                    else if (grid.Layers[getItemMatchBlock[j].point.x, getItemMatchBlock[j].point.y].info.layerType == 2) 
+                    else if (grid.Layers[getItemMatchBlock[j].point.x, getItemMatchBlock[j].point.y].info.layerType == (int)LayerType.CAGE) 
                     {
                         matchBlocks.Add(getItemMatchBlock[j]);
                     }
-                    else if (getItemMatchBlock[j].info.blockType == 2 && itemBlocks.FindIndex(item => item == getItemMatchBlock[j]) < 0) 
+                    else if (getItemMatchBlock[j].info.blockType == (int)BlockType.ITEM && itemBlocks.FindIndex(item => item == getItemMatchBlock[j]) < 0) 
                     {
                         itemBlocks.Add(getItemMatchBlock[j]);
                     }
-                    else if (getItemMatchBlock[j].info.blockType != 2 && matchBlocks.FindIndex(item => item == getItemMatchBlock[j]) < 0)
+                    else if (getItemMatchBlock[j].info.blockType != (int)BlockType.ITEM && matchBlocks.FindIndex(item => item == getItemMatchBlock[j]) < 0)
                     {
                         matchBlocks.Add(getItemMatchBlock[j]);
                     }
@@ -1056,11 +1056,11 @@ public partial class PuzzleCtrl : MonoBehaviour
 
                 // Cube (detail 4), drill and POP blasts are awaited, and so is detail 10. Other
                 // blasts run side by side with the rest of the wave.
-                if (grid.IsExtantBlock(itemBlocks[i]) && itemBlocks[i].info.blockType == 2 && itemBlocks[i].info.detailType == 4 || useItem == UseItem.POP || useItem == UseItem.DRILL) 
+                if (grid.IsExtantBlock(itemBlocks[i]) && itemBlocks[i].info.blockType == (int)BlockType.ITEM && itemBlocks[i].info.detailType == (int)BlockItem.POP || useItem == UseItem.POP || useItem == UseItem.DRILL) 
                 {
                     yield return StartCoroutine(CoItemMatchCrash(matchBlocks));
                 }
-                else if (grid.IsExtantBlock(itemBlocks[i]) && itemBlocks[i].info.blockType == 2 && itemBlocks[i].info.detailType == 10) 
+                else if (grid.IsExtantBlock(itemBlocks[i]) && itemBlocks[i].info.blockType == (int)BlockType.ITEM && itemBlocks[i].info.detailType == (int)BlockItem.BIGPOP) 
                 {
                     yield return StartCoroutine(CoItemMatchCrash(matchBlocks));
                 }
@@ -1099,7 +1099,7 @@ public partial class PuzzleCtrl : MonoBehaviour
         {
             // A caged block takes the hit on the cage. It is marked DESTROY only if it has no life
             // left.
-            if (grid.Layers[matchBlocks[i].point.x, matchBlocks[i].point.y].info.layerType == 2)
+            if (grid.Layers[matchBlocks[i].point.x, matchBlocks[i].point.y].info.layerType == (int)LayerType.CAGE)
             {
                 // 얼음일 경우 체크
                 if (matchBlocks[i].info.blockLife <= 0)
@@ -1109,11 +1109,11 @@ public partial class PuzzleCtrl : MonoBehaviour
 
                 matchNonItemBlockItems.Add(matchBlocks[i]);
             }
-            else if (grid.IsExtantBlock(matchBlocks[i]) && matchBlocks[i].info.blockType == 2) 
+            else if (grid.IsExtantBlock(matchBlocks[i]) && matchBlocks[i].info.blockType == (int)BlockType.ITEM) 
             {
                 matchBlocks[i].status = BlockStatus.DESTROY;
 
-                if (matchBlocks[i].info.detailType != 4 && matchBlocks[i].info.detailType != 10) 
+                if (matchBlocks[i].info.detailType != (int)BlockItem.POP && matchBlocks[i].info.detailType != (int)BlockItem.BIGPOP) 
                 {
                     CrushAnimation(matchBlocks[i]);
                     DestoryBlock(matchBlocks[i], true);
@@ -1141,7 +1141,7 @@ public partial class PuzzleCtrl : MonoBehaviour
         else
         {
             // Bombs (details 3 and 7) crush everything at once, after a 0.6-second fuse.
-            if (matchBlocks[0].info.blockType == 2 && (matchBlocks[0].info.detailType == 3 || matchBlocks[0].info.detailType == 7))
+            if (matchBlocks[0].info.blockType == (int)BlockType.ITEM && (matchBlocks[0].info.detailType == (int)BlockItem.BOMB || matchBlocks[0].info.detailType == (int)BlockItem.BIGBOMB))
             {
                 yield return new WaitForSeconds(0.6f);
 
@@ -1149,7 +1149,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                 {
                     if (matchNonItemBlockItems[i] != null)
                     {
-                        if (grid.Layers[matchNonItemBlockItems[i].point.x, matchNonItemBlockItems[i].point.y].info.layerType == 2)
+                        if (grid.Layers[matchNonItemBlockItems[i].point.x, matchNonItemBlockItems[i].point.y].info.layerType == (int)LayerType.CAGE)
                         {
                             CrushAnimation(grid.Layers[matchNonItemBlockItems[i].point.x, matchNonItemBlockItems[i].point.y]);
                         }
@@ -1163,7 +1163,7 @@ public partial class PuzzleCtrl : MonoBehaviour
 
                 }
             }
-            else if (matchBlocks[0].info.blockType == 2 && matchBlocks[0].info.detailType == 1 || useItem == UseItem.COL)
+            else if (matchBlocks[0].info.blockType == (int)BlockType.ITEM && matchBlocks[0].info.detailType == (int)BlockItem.COL || useItem == UseItem.COL)
             {
                 for (int i = 0; i < matchNonItemBlockItems.Count; i++)
                 {
@@ -1175,7 +1175,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                     }
                 }
             }
-            else if (matchBlocks[0].info.blockType == 2 && matchBlocks[0].info.detailType == 2 || useItem == UseItem.ROW)
+            else if (matchBlocks[0].info.blockType == (int)BlockType.ITEM && matchBlocks[0].info.detailType == (int)BlockItem.ROW || useItem == UseItem.ROW)
             {
                 for (int i = 0; i < matchNonItemBlockItems.Count; i++)
                 {
@@ -1185,7 +1185,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                     }
                 }
             }
-            else if (matchBlocks[0].info.blockType == 2 && matchBlocks[0].info.detailType == 5)
+            else if (matchBlocks[0].info.blockType == (int)BlockType.ITEM && matchBlocks[0].info.detailType == (int)BlockItem.COLROW)
             {
                 for (int i = 0; i < matchNonItemBlockItems.Count; i++)
                 {
@@ -1201,7 +1201,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                     }
                 }
             }
-            else if (matchBlocks[0].info.blockType == 2 && matchBlocks[0].info.detailType == 6)
+            else if (matchBlocks[0].info.blockType == (int)BlockType.ITEM && matchBlocks[0].info.detailType == (int)BlockItem.BIGCOLROW)
             {
                 for (int i = 0; i < matchNonItemBlockItems.Count; i++)
                 {
@@ -1221,7 +1221,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                     }
                 }
             }
-            else if (matchBlocks[0].info.blockType == 2 && matchBlocks[0].info.detailType == 4 || useItem == UseItem.POP)
+            else if (matchBlocks[0].info.blockType == (int)BlockType.ITEM && matchBlocks[0].info.detailType == (int)BlockItem.POP || useItem == UseItem.POP)
             {
                 BlockHandler createWidgets = null;
 
@@ -1237,9 +1237,9 @@ public partial class PuzzleCtrl : MonoBehaviour
                     createWidgets.transform.localScale = Vector3.zero;
 
                     Data.BlockInfo info = new Data.BlockInfo();
-                    info.blockType = 2;
+                    info.blockType = (int)BlockType.ITEM;
                     info.blockColor = matchNonItemBlockItems[0].info.blockColor;
-                    info.detailType = 4;
+                    info.detailType = (int)BlockItem.POP;
                     info.blockLife = 0;
                     createWidgets.SetData(this.gameObject, new Point(100, 100), info, currentRate);
                     createWidgets.sprite.spriteName = "compas";
@@ -1290,7 +1290,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                 }
 
             }
-            else if (matchBlocks[0].info.blockType == 2 && matchBlocks[0].info.detailType == 10)
+            else if (matchBlocks[0].info.blockType == (int)BlockType.ITEM && matchBlocks[0].info.detailType == (int)BlockItem.BIGPOP)
             {
                 matchBlocks[0].gameObject.ShakeRot(1f, 30);
                 float maxTime = 0f;
@@ -1353,7 +1353,7 @@ public partial class PuzzleCtrl : MonoBehaviour
 
         // A caged target plays the cage effect. DestoryBlock then decides whether the cage or the
         // block takes the hit.
-        if (grid.Layers[matchBlock.point.x, matchBlock.point.y].info.layerType == 2)
+        if (grid.Layers[matchBlock.point.x, matchBlock.point.y].info.layerType == (int)LayerType.CAGE)
         {
             CrushAnimation(grid.Layers[matchBlock.point.x, matchBlock.point.y]);
         }
@@ -1405,7 +1405,7 @@ public partial class PuzzleCtrl : MonoBehaviour
             {
                 // Other rainbows in the merge break only the layer under them and are removed
                 // directly. They do not go through the rainbow life handling in DestoryBlock.
-                if (matchBlocks[i].info.blockType != 6)
+                if (matchBlocks[i].info.blockType != (int)BlockType.COMBINATION)
                 {
                     DestoryBlock(matchBlocks[i]);
                 }
@@ -1507,72 +1507,72 @@ public partial class PuzzleCtrl : MonoBehaviour
     /// </summary>
     void CrushAnimation(BlockHandler crushBlock) 
     {
-        if (crushBlock.info.blockType == 1) 
+        if (crushBlock.info.blockType == (int)BlockType.NORMAL) 
         {
             BMSoundHelper.Play("jewel");
             BlockAnimation.NormalCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockColor)crushBlock.info.blockColor);
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 7) 
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockMission.CHAMELEON) 
         {
             BlockAnimation.NormalCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockColor)crushBlock.info.blockColor);
         }
-        else if (crushBlock.info.blockType == 4 && (crushBlock.info.detailType == 2)) 
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && (crushBlock.info.detailType == (int)BlockBlocker.SILVERCUP)) 
         {
             BlockAnimation.TreasureChestCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, "treasurechest");
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 4) 
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockBlocker.TIMEBOMB) 
         {
             BlockAnimation.TimeBombCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockColor)crushBlock.info.blockColor);
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 5) 
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockBlocker.BROOCH) 
         {
             BlockAnimation.BroochCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, true);
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 11)
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockBlocker.COLORSTONESLAB)
         {
             BlockAnimation.ColorStoneSlabCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockColor)crushBlock.info.blockColor);
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 1) 
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockBlocker.STONESLAB) 
         {
             BlockAnimation.StoneSlabCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, crushBlock.info.blockLife);
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 0) 
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockBlocker.MAGICBALL) 
         {
             BlockAnimation.MagicBallCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f);
         }
-        else if (crushBlock.info.blockType == 2 && crushBlock.info.detailType == 3) 
+        else if (crushBlock.info.blockType == (int)BlockType.ITEM && crushBlock.info.detailType == (int)BlockItem.BOMB) 
         {
             BlockAnimation.BombCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockItem)crushBlock.info.detailType);
         }
-        else if (crushBlock.info.blockType == 2 && crushBlock.info.detailType == 7) 
+        else if (crushBlock.info.blockType == (int)BlockType.ITEM && crushBlock.info.detailType == (int)BlockItem.BIGBOMB) 
         {
             BlockAnimation.BombCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockItem)crushBlock.info.detailType);
         }
-        else if (crushBlock.info.blockType == 2 && crushBlock.info.detailType == 1)
+        else if (crushBlock.info.blockType == (int)BlockType.ITEM && crushBlock.info.detailType == (int)BlockItem.COL)
         {
             BlockAnimation.RocketCrash(crushBlock.point, crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockItem)crushBlock.info.detailType);
         }
-        else if (crushBlock.info.blockType == 2 && crushBlock.info.detailType == 2) 
+        else if (crushBlock.info.blockType == (int)BlockType.ITEM && crushBlock.info.detailType == (int)BlockItem.ROW) 
         {
             BlockAnimation.RocketCrash(crushBlock.point, crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockItem)crushBlock.info.detailType);
         }
-        else if (crushBlock.info.blockType == 2 && crushBlock.info.detailType == 5)
+        else if (crushBlock.info.blockType == (int)BlockType.ITEM && crushBlock.info.detailType == (int)BlockItem.COLROW)
         {
             BlockAnimation.RocketCrash(crushBlock.point, crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockItem)crushBlock.info.detailType);
         }
-        else if (crushBlock.info.blockType == 2 && crushBlock.info.detailType == 6)
+        else if (crushBlock.info.blockType == (int)BlockType.ITEM && crushBlock.info.detailType == (int)BlockItem.BIGCOLROW)
         {
             BlockAnimation.RocketCrash(crushBlock.point, crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockItem)crushBlock.info.detailType);
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 8) 
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockBlocker.SHELL) 
         {
             BlockAnimation.ShellCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, "shell");
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 6) 
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockBlocker.MAGICPOT) 
         {
             BlockAnimation.TreasureChestCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, "magicball");
         }
-        else if (crushBlock.info.blockType == 6 && crushBlock.info.detailType == 0) 
+        else if (crushBlock.info.blockType == (int)BlockType.COMBINATION && crushBlock.info.detailType == 0) 
         {
             BlockAnimation.TreasureChestCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, "treasurechest");
         }
@@ -1589,31 +1589,31 @@ public partial class PuzzleCtrl : MonoBehaviour
             BMSoundHelper.Play("emptypotion");
             BlockAnimation.WaterCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f);
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 3) 
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockBlocker.ICE) 
         {
             BlockAnimation.IceCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f);
         }
-        else if (crushBlock.info.blockType == 2 && crushBlock.info.detailType == 4) 
+        else if (crushBlock.info.blockType == (int)BlockType.ITEM && crushBlock.info.detailType == (int)BlockItem.POP) 
         {
             BlockAnimation.NormalCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockColor)crushBlock.info.blockColor);
         }
-        else if (crushBlock.info.blockType == 2 && crushBlock.info.detailType == 10) 
+        else if (crushBlock.info.blockType == (int)BlockType.ITEM && crushBlock.info.detailType == (int)BlockItem.BIGPOP) 
         {
             BlockAnimation.NormalCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, (BlockColor)crushBlock.info.blockColor);
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 12) 
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockBlocker.POUCH) 
         {
             for (int i = 0; i < currentLevel.missionInfo.Length; i++)
             {
                 // The pouch (detail 12) effect plays once for each unfinished detail-12 collect
                 // mission. It plays nothing once those missions are done.
-                if (missions[i].missionInfo.missionType == 1 && crushBlock != null && !missions[i].IsSuccess() && missions[i].missionInfo.detailType == 12)
+                if (missions[i].missionInfo.missionType == (int)BaseMissionType.BLOCK && crushBlock != null && !missions[i].IsSuccess() && missions[i].missionInfo.detailType == (int)BlockBlocker.POUCH)
                 {
                     BlockAnimation.PouchCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, crushBlock.gameObject);
                 }
             }
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 13)
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockBlocker.QUARTZ)
         {
             // Detail 13 shows a burst only when its last life breaks. Earlier hits only play a
             // sound.
@@ -1627,7 +1627,7 @@ public partial class PuzzleCtrl : MonoBehaviour
             }
 
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 14)
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == (int)BlockBlocker.HARP)
         {
             if (crushBlock.info.blockLife <= 0)
             {
@@ -1636,7 +1636,7 @@ public partial class PuzzleCtrl : MonoBehaviour
 
             BlockAnimation.StoneSlabCrash(crushBlock.gameObject.transform.position + Vector3.back * 5f, crushBlock.info.blockLife);
         }
-        else if (crushBlock.info.blockType == 4 && crushBlock.info.detailType == 15)
+        else if (crushBlock.info.blockType == (int)BlockType.OBJECT && crushBlock.info.detailType == 15)
         {
             if (crushBlock.info.blockLife <= 0)
             {
@@ -1680,7 +1680,7 @@ public partial class PuzzleCtrl : MonoBehaviour
     void CrushAnimation(LayerHandler crushLayer)
     {
         // Only cages (layer 2) and bubbles (layer 1) have a break effect.
-        if (crushLayer.info.layerType == 2)
+        if (crushLayer.info.layerType == (int)LayerType.CAGE)
         {
             BlockAnimation.CageCrash(crushLayer.gameObject.transform.position + Vector3.back * 5f);
         }
@@ -1705,7 +1705,7 @@ public partial class PuzzleCtrl : MonoBehaviour
 
         // A cage absorbs the whole hit. The block under it is untouched and goes back to NONE.
         if ((grid.Layers[destroyBlock.point.x, destroyBlock.point.y] != null) &&
-            (grid.Layers[destroyBlock.point.x, destroyBlock.point.y].info.layerType == 2))
+            (grid.Layers[destroyBlock.point.x, destroyBlock.point.y].info.layerType == (int)LayerType.CAGE))
         {
             destroyBlock.status = BlockStatus.NONE;
             DestoryLayer(destroyBlock.point, info);
@@ -1713,7 +1713,7 @@ public partial class PuzzleCtrl : MonoBehaviour
         }
         else
         {
-            if (destroyBlock.info.blockType == 4 && destroyBlock.info.detailType == 5) 
+            if (destroyBlock.info.blockType == (int)BlockType.OBJECT && destroyBlock.info.detailType == (int)BlockBlocker.BROOCH) 
             {
                 // Brooches return early. Their layer is never hit, and a brooch that only changed
                 // colour stays on the board.
@@ -1721,7 +1721,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                 {
                     for (int i = 0; i < currentLevel.missionInfo.Length; i++) 
                     {
-                        if (missions[i].missionInfo.missionType == 1 && destroyBlock != null) 
+                        if (missions[i].missionInfo.missionType == (int)BaseMissionType.BLOCK && destroyBlock != null) 
                         {
                             missions[i].UpdateMission(destroyBlock.info, destroyBlock.gameObject, Vector3.zero);
                         }
@@ -1736,14 +1736,14 @@ public partial class PuzzleCtrl : MonoBehaviour
 
                 return;
             }
-            else if (destroyBlock.info.blockType == 4 && destroyBlock.info.detailType == 9)
+            else if (destroyBlock.info.blockType == (int)BlockType.OBJECT && destroyBlock.info.detailType == blockDetailType.ElementSpell_2x2)
             {
                 // 큐브체크
                 for (int i = 0; i < currentLevel.missionInfo.Length; i++)
                 {
                     // Detail 9 counts toward missions on every hit while life is 0 or above, not
                     // only on the final one.
-                    if (missions[i].missionInfo.missionType == 1 && destroyBlock != null && destroyBlock.info.blockLife >= 0)
+                    if (missions[i].missionInfo.missionType == (int)BaseMissionType.BLOCK && destroyBlock != null && destroyBlock.info.blockLife >= 0)
                     {
                         missions[i].UpdateMission(destroyBlock.info, destroyBlock.gameObject, Vector3.zero);
                     }
@@ -1765,35 +1765,35 @@ public partial class PuzzleCtrl : MonoBehaviour
                     grid.BlockDestroy(new Point(point.x, point.y + 1));
                 }
             }
-            else if (destroyBlock.info.blockType == 4 && destroyBlock.info.detailType == 10)
+            else if (destroyBlock.info.blockType == (int)BlockType.OBJECT && destroyBlock.info.detailType == blockDetailType.ElementSpell_2x2_Break)
             {
                 // Detail 10 cells are parts of a detail 9 block. A hit on one is passed to the
                 // anchor to its left, lower-left or below.
                 Point point = destroyBlock.point;
                 if (point.x - 1 >= 0
                    && grid.Blocks[point.x - 1, point.y] != null
-                   && grid.Blocks[point.x - 1, point.y].info.blockType == 4
-                   && grid.Blocks[point.x - 1, point.y].info.detailType == 9)
+                   && grid.Blocks[point.x - 1, point.y].info.blockType == (int)BlockType.OBJECT
+                   && grid.Blocks[point.x - 1, point.y].info.detailType == blockDetailType.ElementSpell_2x2)
                 {
                     DestoryBlock(grid.Blocks[point.x - 1, point.y]);
                 }
                 else if (point.x - 1 >= 0
                          && point.y - 1 >= 0
                          && grid.Blocks[point.x - 1, point.y - 1] != null
-                         && grid.Blocks[point.x - 1, point.y - 1].info.blockType == 4
-                         && grid.Blocks[point.x - 1, point.y - 1].info.detailType == 9)
+                         && grid.Blocks[point.x - 1, point.y - 1].info.blockType == (int)BlockType.OBJECT
+                         && grid.Blocks[point.x - 1, point.y - 1].info.detailType == blockDetailType.ElementSpell_2x2)
                 {
                     DestoryBlock(grid.Blocks[point.x - 1, point.y - 1]);
                 }
                 else if (point.y - 1 >= 0
                          && grid.Blocks[point.x, point.y - 1] != null
-                         && grid.Blocks[point.x, point.y - 1].info.blockType == 4
-                         && grid.Blocks[point.x, point.y - 1].info.detailType == 9)
+                         && grid.Blocks[point.x, point.y - 1].info.blockType == (int)BlockType.OBJECT
+                         && grid.Blocks[point.x, point.y - 1].info.detailType == blockDetailType.ElementSpell_2x2)
                 {
                     DestoryBlock(grid.Blocks[point.x, point.y - 1]);
                 }
             }
-            else if (destroyBlock.info.blockType == 6 && destroyBlock.info.detailType == 0)
+            else if (destroyBlock.info.blockType == (int)BlockType.COMBINATION && destroyBlock.info.detailType == 0)
             {
                 // A rainbow with life left only loses one life. The mission counts it when it
                 // breaks at life 0.
@@ -1808,7 +1808,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                     CrushAnimation(destroyBlock);
                     for (int i = 0; i < currentLevel.missionInfo.Length; i++)
                     {
-                        if (missions[i].missionInfo.missionType == 1 && destroyBlock != null)
+                        if (missions[i].missionInfo.missionType == (int)BaseMissionType.BLOCK && destroyBlock != null)
                         {
                             missions[i].UpdateMission(destroyBlock.info, destroyBlock.gameObject, Vector3.zero);
                         }
@@ -1818,11 +1818,11 @@ public partial class PuzzleCtrl : MonoBehaviour
                 }
 
             }
-            else if (destroyBlock.info.blockType == 4 && destroyBlock.info.detailType == 6)
+            else if (destroyBlock.info.blockType == (int)BlockType.OBJECT && destroyBlock.info.detailType == (int)BlockBlocker.MAGICPOT)
             {
                 for (int i = 0; i < currentLevel.missionInfo.Length; i++)
                 {
-                    if (missions[i].missionInfo.missionType == 1 && destroyBlock != null)
+                    if (missions[i].missionInfo.missionType == (int)BaseMissionType.BLOCK && destroyBlock != null)
                     {
                         missions[i].UpdateMission(destroyBlock.info, destroyBlock.gameObject, Vector3.zero);
                     }
@@ -1838,12 +1838,12 @@ public partial class PuzzleCtrl : MonoBehaviour
                 grid.CreateBlock(this.gameObject, destroyBlock.point, destroyBlock.info, currentRate);
                 grid.Blocks[destroyBlock.point.x, destroyBlock.point.y].action = BlockAction.NONACTION;
             }
-            else if (destroyBlock.info.blockType == 4 && destroyBlock.info.detailType == 8)
+            else if (destroyBlock.info.blockType == (int)BlockType.OBJECT && destroyBlock.info.detailType == (int)BlockBlocker.SHELL)
             {
                 for (int i = 0; i < currentLevel.missionInfo.Length; i++)
                 {
                     // Detail 8 counts for missions only on its final hit, when life is exactly 0.
-                    if (missions[i].missionInfo.missionType == 1 && destroyBlock != null && destroyBlock.info.blockLife == 0)
+                    if (missions[i].missionInfo.missionType == (int)BaseMissionType.BLOCK && destroyBlock != null && destroyBlock.info.blockLife == 0)
                     {
                         missions[i].UpdateMission(destroyBlock.info, destroyBlock.gameObject, Vector3.zero);
                     }
@@ -1861,18 +1861,18 @@ public partial class PuzzleCtrl : MonoBehaviour
                 }
 
             }
-            else if (destroyBlock.info.blockType == 4 && destroyBlock.info.detailType == 12)
+            else if (destroyBlock.info.blockType == (int)BlockType.OBJECT && destroyBlock.info.detailType == (int)BlockBlocker.POUCH)
             {
                 for (int i = 0; i < currentLevel.missionInfo.Length; i++)
                 {
-                    if (missions[i].missionInfo.missionType == 1 && destroyBlock != null)
+                    if (missions[i].missionInfo.missionType == (int)BaseMissionType.BLOCK && destroyBlock != null)
                     {
                         missions[i].UpdateMission(destroyBlock.info, destroyBlock.gameObject, Vector3.up * (Coordinate.sizeY / 2f));
                     }
                 }
             }
 
-            else if (destroyBlock.info.blockType == 4 && destroyBlock.info.detailType == 13)
+            else if (destroyBlock.info.blockType == (int)BlockType.OBJECT && destroyBlock.info.detailType == (int)BlockBlocker.QUARTZ)
             {
                 if (destroyBlock.info.blockLife > 0)
                 {
@@ -1883,7 +1883,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                 {
                     for (int i = 0; i < currentLevel.missionInfo.Length; i++)
                     {
-                        if (missions[i].missionInfo.missionType == 1 && destroyBlock != null)
+                        if (missions[i].missionInfo.missionType == (int)BaseMissionType.BLOCK && destroyBlock != null)
                         {
                             missions[i].UpdateMission(destroyBlock.info, destroyBlock.gameObject, Vector3.zero);
                         }
@@ -1892,7 +1892,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                     grid.BlockDestroy(destroyBlock.point);
                 }
             }
-            else if (destroyBlock.info.blockType == 4 && destroyBlock.info.detailType == 18) 
+            else if (destroyBlock.info.blockType == (int)BlockType.OBJECT && destroyBlock.info.detailType == (int)BlockBlocker.COBRA) 
             {
                 // Detail 18 never breaks. Any hit resets it to 2 life and freezes it for this
                 // move.
@@ -1904,21 +1904,21 @@ public partial class PuzzleCtrl : MonoBehaviour
             {
                 // Time bombs (type 4, detail 4) ignore blockLife here and break on the first hit.
                 // Their life is their countdown.
-                if (destroyBlock.info.blockLife > 0 && (destroyBlock.info.blockType != 4 || destroyBlock.info.detailType != 4))
+                if (destroyBlock.info.blockLife > 0 && (destroyBlock.info.blockType != (int)BlockType.OBJECT || destroyBlock.info.detailType != (int)BlockBlocker.TIMEBOMB))
                 {
                     destroyBlock.info.blockLife -= 1;
                     grid.CreateBlock(this.gameObject, destroyBlock.point, destroyBlock.info, currentRate);
                 }
                 else
                 {
-                    if (destroyBlock.info.blockType == 4 && destroyBlock.info.detailType == 2)
+                    if (destroyBlock.info.blockType == (int)BlockType.OBJECT && destroyBlock.info.detailType == (int)BlockBlocker.SILVERCUP)
                     {
                         BMSoundHelper.Play("silvercups");
                     }
 
                     for (int i = 0; i < currentLevel.missionInfo.Length; i++)
                     {
-                        if (missions[i].missionInfo.missionType == 1 && destroyBlock != null)
+                        if (missions[i].missionInfo.missionType == (int)BaseMissionType.BLOCK && destroyBlock != null)
                         {
                             missions[i].UpdateMission(destroyBlock.info, destroyBlock.gameObject, Vector3.zero);
                         }
@@ -1938,7 +1938,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                     }
 
                     // 얼음 체크
-                    if (destroyBlock.info.blockType == 4 && destroyBlock.info.detailType == 3)
+                    if (destroyBlock.info.blockType == (int)BlockType.OBJECT && destroyBlock.info.detailType == (int)BlockBlocker.ICE)
                     {
                         iceCount++;
                     }
@@ -1955,7 +1955,7 @@ public partial class PuzzleCtrl : MonoBehaviour
         }
 
         // A rainbow broken by an item, with life 0 or above, leaves the layer under it untouched.
-        if (destroyBlock.info.blockType == 6 && destroyBlock.info.blockLife >= 0 && isItemCrash == true)
+        if (destroyBlock.info.blockType == (int)BlockType.COMBINATION && destroyBlock.info.blockLife >= 0 && isItemCrash == true)
         {
 
         }
@@ -1969,11 +1969,11 @@ public partial class PuzzleCtrl : MonoBehaviour
     {
         // Bubbles (layer 1) pop only when hit through a block that IsBubbleDestroy allows. Cages
         // (layer 2) always break. Either becomes layer 0 and counts for layer missions.
-        if ((grid.Layers[point.x, point.y].info.layerType == 1 && IsBubbleDestroy(info)) || grid.Layers[point.x, point.y].info.layerType == 2) 
+        if ((grid.Layers[point.x, point.y].info.layerType == 1 && IsBubbleDestroy(info)) || grid.Layers[point.x, point.y].info.layerType == (int)LayerType.CAGE) 
         {
             for (int i = 0; i < currentLevel.missionInfo.Length; i++)
             {
-                if (missions[i].missionInfo.missionType == 2)
+                if (missions[i].missionInfo.missionType == (int)BaseMissionType.LAYER)
                 {
                     missions[i].UpdateMission(grid.Layers[point.x, point.y].info, grid.Layers[point.x, point.y].gameObject, Vector3.zero);
                 }
@@ -1995,51 +1995,51 @@ public partial class PuzzleCtrl : MonoBehaviour
     /// </summary>
     bool IsBubbleDestroy(Data.BlockInfo info)
     {
-        if (info.blockType == 4 && info.detailType == 0)
+        if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.MAGICBALL)
         {
             return false;
         }
-        else if (info.blockType == 4 && info.detailType == 1)
+        else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.STONESLAB)
         {
             return false;
         }
-        else if (info.blockType == 4 && info.detailType == 11)
+        else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.COLORSTONESLAB)
         {
             return false;
         }
-        else if (info.blockType == 4 && info.detailType == 2)
+        else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.SILVERCUP)
         {
             return false;
         }
-        else if (info.blockType == 4 && info.detailType == 3)
+        else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.ICE)
         {
             return false;
         }
-        else if (info.blockType == 4 && info.detailType == 8)
+        else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.SHELL)
         {
             return false;
         }
-        else if (info.blockType == 4 && info.detailType == 6)
+        else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.MAGICPOT)
         {
             return false;
         }
-        else if (info.blockType == 4 && info.detailType == 13)
+        else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.QUARTZ)
         {
             return false;
         }
-        else if (info.blockType == 4 && info.detailType == 14)
+        else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.HARP)
         {
             return false;
         }
-        else if (info.blockType == 4 && info.detailType == 15)
+        else if (info.blockType == (int)BlockType.OBJECT && info.detailType == 15)
         {
             return false;
         }
-        else if (info.blockType == 4 && info.detailType == 16)
+        else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.MIRROROFF)
         {
             return false;
         }
-        else if (info.blockType == 4 && info.detailType == 17)
+        else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.MIRRORON)
         {
             return false;
         }
@@ -2062,115 +2062,115 @@ public partial class PuzzleCtrl : MonoBehaviour
         Data.BlockInfo info = touchBlock.info;
         if (useItem == UseItem.DRILL) 
         {
-            if (grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == 2)
+            if (grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == (int)LayerType.CAGE)
                 return true;
 
-            if (info.blockType == 3) 
+            if (info.blockType == (int)BlockType.SINKER) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 5) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.BROOCH) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 13 && info.blockLife > 0)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.QUARTZ && info.blockLife > 0)
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 16)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.MIRROROFF)
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 18)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.COBRA)
             {
                 return false;
             }
         }
         else if (useItem == UseItem.COL || useItem == UseItem.ROW) 
         {
-            if (grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == 2)
+            if (grid.Layers[touchBlock.point.x, touchBlock.point.y].info.layerType == (int)LayerType.CAGE)
                 return true;
 
-            if (info.blockType == 3) 
+            if (info.blockType == (int)BlockType.SINKER) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 5) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.BROOCH) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 13 && info.blockLife > 0)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.QUARTZ && info.blockLife > 0)
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 16)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.MIRROROFF)
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 18)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.COBRA)
             {
                 return false;
             }
         }
         else if (useItem == UseItem.POP) 
         {
-            if (info.blockType == 2) 
+            if (info.blockType == (int)BlockType.ITEM) 
             {
                 return false;
             }
-            else if (info.blockType == 3) 
+            else if (info.blockType == (int)BlockType.SINKER) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 0) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.MAGICBALL) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 1) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.STONESLAB) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 3) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.ICE) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 11) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.COLORSTONESLAB) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 12) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.POUCH) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 2) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.SILVERCUP) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 5) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.BROOCH) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 8) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.SHELL) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 9) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == blockDetailType.ElementSpell_2x2) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 10) 
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == blockDetailType.ElementSpell_2x2_Break) 
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 13)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.QUARTZ)
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 14)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.HARP)
             {
                 return false;
             }
-            else if (info.blockType == 6 && info.detailType == 0) 
+            else if (info.blockType == (int)BlockType.COMBINATION && info.detailType == 0) 
             {
                 return false;
             }
@@ -2178,19 +2178,19 @@ public partial class PuzzleCtrl : MonoBehaviour
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 16)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.MIRROROFF)
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 18)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.COBRA)
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 16)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.MIRROROFF)
             {
                 return false;
             }
-            else if (info.blockType == 4 && info.detailType == 17)
+            else if (info.blockType == (int)BlockType.OBJECT && info.detailType == (int)BlockBlocker.MIRRORON)
             {
                 return false;
             }
@@ -2248,7 +2248,7 @@ public partial class PuzzleCtrl : MonoBehaviour
 
                 // Refill in a column starts above its highest fixed block or cage. Empty cells
                 // under such a block are not filled from the top.
-                if ((grid.Blocks[x, y].info.blockType == 4 && grid.IsFixedBlock(grid.Blocks[x, y])) || (grid.Layers[x, y].info.layerType == 2))
+                if ((grid.Blocks[x, y].info.blockType == (int)BlockType.OBJECT && grid.IsFixedBlock(grid.Blocks[x, y])) || (grid.Layers[x, y].info.layerType == (int)LayerType.CAGE))
                 {
                     checkStartY = y + 1;
                     break;
@@ -2259,11 +2259,11 @@ public partial class PuzzleCtrl : MonoBehaviour
             {
                 // Only empty, uncaged cells whose flow is DOWN are refilled from the top. UP cells
                 // are filled from below by the next loop.
-                if (grid.IsExtantBlock(grid.Blocks[x, y]) == false && grid.Layers[x, y] != null && grid.Layers[x, y].info.layerType != 2 && grid.Directions[x, y] == DirectionType.DOWN) 
+                if (grid.IsExtantBlock(grid.Blocks[x, y]) == false && grid.Layers[x, y] != null && grid.Layers[x, y].info.layerType != (int)LayerType.CAGE && grid.Directions[x, y] == DirectionType.DOWN) 
                 {
                     moveCount++;
                     Data.BlockInfo info = new Data.BlockInfo();
-                    info.blockType = 1;
+                    info.blockType = (int)BlockType.NORMAL;
                     info.detailType = 0;
                     info.blockColor = 0;
                     grid.CreateBlock(this.gameObject, new Point(x, y), info, currentRate);
@@ -2289,7 +2289,7 @@ public partial class PuzzleCtrl : MonoBehaviour
                 if (grid.Blocks[x, y] == null || grid.Blocks[x, y].status == BlockStatus.DESTROY)
                     continue;
 
-                if ((grid.Blocks[x, y].info.blockType == 4 && grid.IsFixedBlock(grid.Blocks[x, y])) || (grid.Layers[x, y].info.layerType == 2))
+                if ((grid.Blocks[x, y].info.blockType == (int)BlockType.OBJECT && grid.IsFixedBlock(grid.Blocks[x, y])) || (grid.Layers[x, y].info.layerType == (int)LayerType.CAGE))
                 {
                     checkStartY = y - 1;
                     break;
@@ -2297,11 +2297,11 @@ public partial class PuzzleCtrl : MonoBehaviour
             }
             for (int y = checkStartY; y >= 0; y--)
             {
-                if (grid.IsExtantBlock(grid.Blocks[x, y]) == false && grid.Layers[x, y] != null && grid.Layers[x, y].info.layerType != 2 && grid.Directions[x, y] == DirectionType.UP)
+                if (grid.IsExtantBlock(grid.Blocks[x, y]) == false && grid.Layers[x, y] != null && grid.Layers[x, y].info.layerType != (int)LayerType.CAGE && grid.Directions[x, y] == DirectionType.UP)
                 {
                     moveCount++;
                     Data.BlockInfo info = new Data.BlockInfo();
-                    info.blockType = 1;
+                    info.blockType = (int)BlockType.NORMAL;
                     info.detailType = 0;
                     info.blockColor = 0;
                     grid.CreateBlock(this.gameObject, new Point(x, y), info, currentRate);
@@ -2337,12 +2337,12 @@ public partial class PuzzleCtrl : MonoBehaviour
             // with max 5, current 4 and spawnCount 3, only 1 spawns.
             if (spawnIntervals[i] <= 0 || currentCount < currentLevel.spawnInfo[i].min)
             {
-                int _tempSpawnCount = ((currentCount + currentLevel.spawnInfo[i].spawnCount) > currentLevel.spawnInfo[i].max) ? currentLevel.spawnInfo[i].max - currentCount : currentLevel.spawnInfo[i].spawnCount;
+                int spawnCount = ((currentCount + currentLevel.spawnInfo[i].spawnCount) > currentLevel.spawnInfo[i].max) ? currentLevel.spawnInfo[i].max - currentCount : currentLevel.spawnInfo[i].spawnCount;
 
-                for (int j = 0; j < _tempSpawnCount; j++)
+                for (int j = 0; j < spawnCount; j++)
                 {
                     // 게임오버 원숭이의 경우 미션에 영향을 주지 않도록 리메인카운트가 카운팅된 미션보다 작은 경우 제외
-                    if (currentLevel.spawnInfo[i].blockType == 3)
+                    if (currentLevel.spawnInfo[i].blockType == (int)BlockType.SINKER)
                     {
                         // Blocks of type 3 stop spawning once the board already holds as many as
                         // the matching mission still needs.
@@ -2355,11 +2355,11 @@ public partial class PuzzleCtrl : MonoBehaviour
 
                     // Type 3 blocks that move down spawn only in cells filled from the top. Those
                     // that move up spawn only in cells filled from the bottom.
-                    if (currentLevel.spawnInfo[i].blockType == 3 && (currentLevel.spawnInfo[i].detailType == 0 || currentLevel.spawnInfo[i].detailType == 1 || currentLevel.spawnInfo[i].detailType == 4 || currentLevel.spawnInfo[i].detailType == 5))
+                    if (currentLevel.spawnInfo[i].blockType == (int)BlockType.SINKER && (currentLevel.spawnInfo[i].detailType == (int)BlockSinker.CROWN_DOWN || currentLevel.spawnInfo[i].detailType == (int)BlockSinker.KEY_DOWN || currentLevel.spawnInfo[i].detailType == (int)BlockSinker.PENDANT_DOWN || currentLevel.spawnInfo[i].detailType == (int)BlockSinker.RING_DOWN))
                     {
                         copyMoveList = GetSpawnValidMoveList(downMoveList, currentLevel.spawnInfo[i]);
                     }
-                    else if (currentLevel.spawnInfo[i].blockType == 3 && (currentLevel.spawnInfo[i].detailType == 2 || currentLevel.spawnInfo[i].detailType == 3 || currentLevel.spawnInfo[i].detailType == 6 || currentLevel.spawnInfo[i].detailType == 7))
+                    else if (currentLevel.spawnInfo[i].blockType == (int)BlockType.SINKER && (currentLevel.spawnInfo[i].detailType == (int)BlockSinker.CROWN_UP || currentLevel.spawnInfo[i].detailType == (int)BlockSinker.KEY_UP || currentLevel.spawnInfo[i].detailType == (int)BlockSinker.PENDANT_UP || currentLevel.spawnInfo[i].detailType == (int)BlockSinker.RING_UP))
                     {
                         copyMoveList = GetSpawnValidMoveList(upMoveList, currentLevel.spawnInfo[i]);
                     }
@@ -2458,13 +2458,13 @@ public partial class PuzzleCtrl : MonoBehaviour
             {
                 // Only the first type 3 collect mission sets the sinker direction. A detail with
                 // no listed direction gives NONE.
-                if (currentLevel.missionInfo[i].missionType == 1 && currentLevel.missionInfo[i].type == 3)
+                if (currentLevel.missionInfo[i].missionType == (int)BaseMissionType.BLOCK && currentLevel.missionInfo[i].type == (int)BlockType.SINKER)
                 {
-                    if (currentLevel.missionInfo[i].detailType == 0 || currentLevel.missionInfo[i].detailType == 1 || currentLevel.missionInfo[i].detailType == 4 || currentLevel.missionInfo[i].detailType == 5)
+                    if (currentLevel.missionInfo[i].detailType == (int)BlockSinker.CROWN_DOWN || currentLevel.missionInfo[i].detailType == (int)BlockSinker.KEY_DOWN || currentLevel.missionInfo[i].detailType == (int)BlockSinker.PENDANT_DOWN || currentLevel.missionInfo[i].detailType == (int)BlockSinker.RING_DOWN)
                     {
                         direction = BlockSinkerDirection.DOWN;
                     }
-                    else if (currentLevel.missionInfo[i].detailType == 2 || currentLevel.missionInfo[i].detailType == 3 || currentLevel.missionInfo[i].detailType == 6 || currentLevel.missionInfo[i].detailType == 7)
+                    else if (currentLevel.missionInfo[i].detailType == (int)BlockSinker.CROWN_UP || currentLevel.missionInfo[i].detailType == (int)BlockSinker.KEY_UP || currentLevel.missionInfo[i].detailType == (int)BlockSinker.PENDANT_UP || currentLevel.missionInfo[i].detailType == (int)BlockSinker.RING_UP)
                     {
                         direction = BlockSinkerDirection.UP;
                     }
@@ -2504,7 +2504,7 @@ public partial class PuzzleCtrl : MonoBehaviour
             {
                 for (int i = 0; i < currentLevel.missionInfo.Length; i++)
                 {
-                    if (currentLevel.missionInfo[i].missionType == 1 && currentLevel.missionInfo[i].type == 5)
+                    if (currentLevel.missionInfo[i].missionType == (int)BaseMissionType.BLOCK && currentLevel.missionInfo[i].type == 5)
                     {
                         isVaildWater = true;
                         break;
@@ -2516,7 +2516,7 @@ public partial class PuzzleCtrl : MonoBehaviour
             {
                 for (int i = 0; i < currentLevel.directionInfo.Length; i++)
                 {
-                    if (currentLevel.directionInfo[i].directionType == 1)
+                    if (currentLevel.directionInfo[i].directionType == (int)DirectionType.UP)
                     {
                         isVaildWater = true;
                         break;
@@ -2593,13 +2593,13 @@ public partial class PuzzleCtrl : MonoBehaviour
         List<BlockHandler> changeColRows = grid.ChangeColRow();
         for (int i = 0; i < changeColRows.Count; i++)
         {
-            if (changeColRows[i].info.detailType == 1)
+            if (changeColRows[i].info.detailType == (int)BlockItem.COL)
             {
                 // The item turns from its old orientation with a 0.05-second tween. Detail 1 and
                 // detail 2 items turn in opposite directions.
                 Holoville.HOTween.HOTween.From(changeColRows[i].transform, 0.05f, new Holoville.HOTween.TweenParms().Prop("localRotation", new Vector3(0f, 0f, -90f), true));
             }
-            else if (changeColRows[i].info.detailType == 2)
+            else if (changeColRows[i].info.detailType == (int)BlockItem.ROW)
             {
                 Holoville.HOTween.HOTween.From(changeColRows[i].transform, 0.05f, new Holoville.HOTween.TweenParms().Prop("localRotation", new Vector3(0f, 0f, 90f), true));
             }
@@ -2635,8 +2635,8 @@ public partial class PuzzleCtrl : MonoBehaviour
         }
         for (int i = 0; i < changeTrapLayers.Count; i++)
         {
-            bool isWater = (changeTrapLayers[i].info.layerType == 5) ? true : false;
-            BlockAnimation.TrapChange(changeTrapLayers[i].gameObject.transform.position + Vector3.back * 5f, changeTrapLayers[i].gameObject, isWater);
+            bool isOpen = changeTrapLayers[i].info.layerType == (int)LayerType.SLICETRAP;
+            BlockAnimation.TrapChange(changeTrapLayers[i].gameObject.transform.position + Vector3.back * 5f, changeTrapLayers[i].gameObject, isOpen);
         }
 
         yield break;
@@ -2680,7 +2680,7 @@ public partial class PuzzleCtrl : MonoBehaviour
         // redrawn after the animation.
         dust.info.layerType = 0;
         dust.SetData(dust.info, dust.sinkerDirection);
-        normalLayer.info.layerType = 6;
+        normalLayer.info.layerType = (int)LayerType.TRAP_DUST;
         BlockAnimation.DustChange(dust.transform.position + Vector3.back * 5f, normalLayer.transform.position + Vector3.back * 5f);
         yield return new WaitForSeconds(0.833f);
         normalLayer.SetData(normalLayer.info, normalLayer.sinkerDirection);
@@ -2703,7 +2703,7 @@ public partial class PuzzleCtrl : MonoBehaviour
 
         for (int i = 0; i < mirrors.Count; i++)
         {
-            bool ismirror = (mirrors[i].info.detailType == 16) ? false : true;
+            bool ismirror = (mirrors[i].info.detailType == (int)BlockBlocker.MIRROROFF) ? false : true;
             BlockAnimation.MirrorChange(mirrors[i].gameObject.transform.position + Vector3.back * 5f, mirrors[i].gameObject, ismirror);
         }
 
@@ -2842,9 +2842,9 @@ public partial class PuzzleCtrl : MonoBehaviour
         {
             int _index = UnityEngine.Random.Range(0, iceNeighbor.Count);
 
-            iceNeighbor[_index].info.blockType = 4;
+            iceNeighbor[_index].info.blockType = (int)BlockType.OBJECT;
             iceNeighbor[_index].info.blockColor = 0;
-            iceNeighbor[_index].info.detailType = 3;
+            iceNeighbor[_index].info.detailType = (int)BlockBlocker.ICE;
             iceNeighbor[_index].info.blockLife = 0;
             BMSoundHelper.Play("ice");
             grid.CreateBlock(this.gameObject, iceNeighbor[_index].point, iceNeighbor[_index].info, currentRate);
@@ -3067,15 +3067,15 @@ public partial class PuzzleCtrl : MonoBehaviour
                     if (grid.Layers[x, y] == null)
                         continue;
 
-                    if (grid.Layers[x, y].info.layerType == 3)
+                    if (grid.Layers[x, y].info.layerType == (int)LayerType.NONE)
                         continue;
                     
 
-                    if (grid.Blocks[x, y] != null && grid.Blocks[x, y].info.blockType == 1)
+                    if (grid.Blocks[x, y] != null && grid.Blocks[x, y].info.blockType == (int)BlockType.NORMAL)
                     {
                         checkVaildBlocks.Add(grid.Blocks[x, y]);
                     }
-                    else if (grid.Blocks[x, y] != null && grid.Blocks[x, y].info.blockType == 2)
+                    else if (grid.Blocks[x, y] != null && grid.Blocks[x, y].info.blockType == (int)BlockType.ITEM)
                     {
                         isRemainItem = true;
                     }
@@ -3101,16 +3101,16 @@ public partial class PuzzleCtrl : MonoBehaviour
 
                 int _index = UnityEngine.Random.Range(0, checkVaildBlocks.Count);
 
-                checkVaildBlocks[_index].info.blockType = 2;
+                checkVaildBlocks[_index].info.blockType = (int)BlockType.ITEM;
 
                 // The item passed in is always COL, so bonus gems become a column or row item.
                 if (item == BlockItem.COL)
                 {
-                    checkVaildBlocks[_index].info.detailType = (int)UnityEngine.Random.Range(0, 2) == 0 ? 1 : 2;
+                    checkVaildBlocks[_index].info.detailType = UnityEngine.Random.Range(0, 2) == 0 ? (int)BlockItem.COL : (int)BlockItem.ROW;
                 }
                 else if (item == BlockItem.BOMB)
                 {
-                    checkVaildBlocks[_index].info.detailType = 3;
+                    checkVaildBlocks[_index].info.detailType = (int)BlockItem.BOMB;
                 }
 
                 BlockAnimation.BonusTime(remainCountObj.transform.position, checkVaildBlocks[_index].transform.position);
@@ -3136,10 +3136,10 @@ public partial class PuzzleCtrl : MonoBehaviour
                         if (grid.Layers[x, y] == null)
                             continue;
 
-                        if (grid.Layers[x, y].info.layerType == 3)
+                        if (grid.Layers[x, y].info.layerType == (int)LayerType.NONE)
                             continue;
                         
-                        if (grid.Blocks[x, y] != null && grid.Blocks[x, y].info.blockType == 2)
+                        if (grid.Blocks[x, y] != null && grid.Blocks[x, y].info.blockType == (int)BlockType.ITEM)
                         {
                             yield return StartCoroutine(CoNormalItemMatch(grid.Blocks[x, y]));
                         }
@@ -3153,10 +3153,10 @@ public partial class PuzzleCtrl : MonoBehaviour
                         if (grid.Layers[x, y] == null)
                             continue;
 
-                        if (grid.Layers[x, y].info.layerType == 3)
+                        if (grid.Layers[x, y].info.layerType == (int)LayerType.NONE)
                             continue;
 
-                        if (grid.Blocks[x, y] != null && grid.Blocks[x, y].info.blockType == 2)
+                        if (grid.Blocks[x, y] != null && grid.Blocks[x, y].info.blockType == (int)BlockType.ITEM)
                         {
                             yield return StartCoroutine(CoNormalItemMatch(grid.Blocks[x, y]));
                         }
