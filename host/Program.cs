@@ -39,18 +39,18 @@ static class Program
         }
     }
 
-    // The resources folder 002_TMPro/Resources, looked for from the current directory, then from the program's folder, upwards.
+    // The resources folder Resources, looked for from the current directory, then from the program's folder, upwards.
     static string FindResources()
     {
         foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
         {
             for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
             {
-                string path = Path.Combine(dir.FullName, "002_TMPro", "Resources");
+                string path = Path.Combine(dir.FullName, "Resources");
                 if (Directory.Exists(path)) return path;
             }
         }
-        throw new DirectoryNotFoundException("002_TMPro/Resources");
+        throw new DirectoryNotFoundException("Resources");
     }
 
     static void Send(string[] word)

@@ -122,9 +122,9 @@ public class EditorTests
     {
         for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
         {
-            string path = Path.Combine(dir.FullName, "002_TMPro", "Resources");
+            string path = Path.Combine(dir.FullName, "Resources");
             if (Directory.Exists(path)) return path;
         }
-        throw new DirectoryNotFoundException("002_TMPro/Resources");
+        throw new DirectoryNotFoundException("Resources");
     }
 }

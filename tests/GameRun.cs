@@ -24,10 +24,10 @@ static class GameRun
     {
         for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
         {
-            string path = Path.Combine(dir.FullName, "002_TMPro", "Resources");
+            string path = Path.Combine(dir.FullName, "Resources");
             if (Directory.Exists(path)) return path;
         }
-        throw new DirectoryNotFoundException("002_TMPro/Resources");
+        throw new DirectoryNotFoundException("Resources");
     }
 
     public static GameObject Find(string path)

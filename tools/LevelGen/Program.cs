@@ -45,7 +45,7 @@ static class Program
     static int Main(string[] args)
     {
         string source = args.Length > 0 ? args[0] : "tools/LevelGen/levels.txt";
-        string target = args.Length > 1 ? args[1] : "002_TMPro/Resources/data.bytes";
+        string target = args.Length > 1 ? args[1] : "Resources/data.bytes";
         List<LevelData> levels = new List<LevelData>();
         List<Achievement> achievements = new List<Achievement>();
         string[] lines = File.ReadAllLines(source).Select(l => l.Split(';')[0].Trim()).Where(l => l.Length > 0).ToArray();
